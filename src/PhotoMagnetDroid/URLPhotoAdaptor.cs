@@ -17,7 +17,6 @@ using Android.Database;
 using Android.Database.Sqlite;
 using Android.Util;
 
-using DataExtension;
 using Java.Lang.Reflect;
 
 using PhotoMagnetLib;

@@ -28,7 +28,6 @@ using Javax.Net.Ssl;
 using Java.Lang.Reflect;
 
 using Org.Json;
-using DataExtension;
 
 using PhotoMagnetLib;
 #endregion

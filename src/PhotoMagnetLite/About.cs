@@ -49,7 +49,7 @@ namespace PhotoMagnet
 			btnAbout.Enabled = false;
 			btnAbout.Text = "Working...";
             modCommon.InitApp(this,true);
-            if (modExtensions.ToTable(Enum_Tables.Tag).Rows.Count > 10)
+            if (PhotoMagnetLib.modExtensions.ToTable(Enum_Tables.Tag).Rows.Count > 10)
             {
                 modCommon.bWizardFirstTime = false;
                 StartActivity(typeof (myHome));

@@ -192,7 +192,7 @@ namespace PhotoMagnet
                     }
                     break;
                 case ENUM_HOMEMENU.Edit:
-                    var photos = from T in modExtensions.ToTable(Enum_Tables.Select).AsEnumerable()
+                    var photos = from T in PhotoMagnetLib.modExtensions.ToTable(Enum_Tables.Select).AsEnumerable()
                                  join P in MyPhotoAdaptor.PhotoRows.AsEnumerable()
                                  on T.Field<string>("PhotoID") equals P.Field<string>("PhotoID")
                                  where P.Field<bool>("checked")
@@ -232,9 +232,9 @@ namespace PhotoMagnet
                         PhotoDB.ExecuteSQLQuery("Delete from Photo");
                         PhotoDB.ExecuteSQLQuery("Delete from Tag");
                         PhotoDB.ExecuteSQLQuery("Delete from Person");
-                        modExtensions.ToTable(Enum_Tables.OrderBy).Clear();
-                        modExtensions.ToTable(Enum_Tables.Select).Clear();
-                        modExtensions.ToTable(Enum_Tables.Photo).Clear();
+                        PhotoMagnetLib.modExtensions.ToTable(Enum_Tables.OrderBy).Clear();
+                        PhotoMagnetLib.modExtensions.ToTable(Enum_Tables.Select).Clear();
+                        PhotoMagnetLib.modExtensions.ToTable(Enum_Tables.Photo).Clear();
                         modPhoto.ScanAllPhotos(this, 0);
                         RenderScreen();
                     });
@@ -514,7 +514,7 @@ namespace PhotoMagnet
 
             if (Filter.Rows.Count == 0)
             {
-                modCommon.PhotoBoxTable = modExtensions.ToTable(Enum_Tables.Photo);
+                modCommon.PhotoBoxTable = PhotoMagnetLib.modExtensions.ToTable(Enum_Tables.Photo);
                 MyPhotoAdaptor = new PhotoAdaptor(gvPhotos, false);
                 sqlTags = "Select TagID, TagValue, Count(*) Total From Tag WHERE TagID IN(0,1,2)  group by TagID, TagValue Order By Total desc";
             }

@@ -3,7 +3,6 @@ using Android.Graphics;
 using Android.Media;
 using Android.Views;
 using Android.Widget;
-using DataExtension;
 using Java.Lang.Reflect;
 using Java.Net;
 using Org.Json;

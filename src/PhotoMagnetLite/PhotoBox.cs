@@ -25,7 +25,6 @@ using Java.Lang;
 using Java.Math;
 
 using System.Data;
-using DataExtension;
 using PhotoMagnetLib;
 
 namespace PhotoMagnet

@@ -14,7 +14,6 @@ using Android.Content.PM;
 
 using Mono.Data.Sqlite;
 using System.Collections.Generic;
-using DataExtension;
 using PhotoMagnetLib;
 using Android.Util;
 using Android.Text;

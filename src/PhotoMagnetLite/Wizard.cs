@@ -12,6 +12,8 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using PhotoMagnetLib;
+using R = PhotoMagnet.Resource;
+using Environment = System.Environment;
 
 namespace PhotoMagnet
 {

@@ -15,7 +15,6 @@ using Java.Math;
 using Java.Net;
 using Javax.Net.Ssl;
 using Android.App;
-using DataExtension;
 using Org.Json;
 using PhotoMagnetLib;
 using Android.Provider;

@@ -22,9 +22,7 @@ namespace PhotoMagnet
 
     using PhotoMagnetLib;
 
-    using modCommon = PhotoMagnetLib.modCommon;
 
-    using modExtensions = PhotoMagnetLib.modExtensions;
 
     [
         Activity(

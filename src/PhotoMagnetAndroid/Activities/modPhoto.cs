@@ -1,7 +1,7 @@
 using System;
 using System.Text;
-using modCommon = PhotoMagnetLib.modCommon;
-using modExtensions = PhotoMagnetLib.modExtensions;
+using modCommon = PhotoMagnet.modCommon;
+using modExtensions = PhotoMagnet.modExtensions;
 
 using Android.OS;
 using Android.App;

@@ -11,7 +11,6 @@ using Android.Widget;
 using Android.Graphics;
 
 using PhotoMagnetLib;
-using PhotoMagnetLib.FaceBook;
 using System.Net;
 using System.Security.Cryptography.X509Certificates;
 

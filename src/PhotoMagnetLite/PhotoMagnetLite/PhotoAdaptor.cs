@@ -3,7 +3,6 @@ using System.Linq;
 using Android.Widget;
 using Android.Views;
 using System.Data;
-using PhotoMagnetLib.extensions;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Database;

@@ -12,8 +12,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using PhotoMagnetLib;
-using DataExtension;
-using DataExtension.Mobile;
 using Android.Database;
 using Mono.Data.Sqlite;
 
@@ -153,6 +151,8 @@ namespace PhotoMagnet
         }
         public static void CloseApp(Activity c = null, bool bConfirm = false)
         {
+            if (c != null) c.Finish();
+            Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
         }
         public static void ShowMessage(string pMessage, ToastLength duration = ToastLength.Long)
         {

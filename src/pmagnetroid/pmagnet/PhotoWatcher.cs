@@ -5,6 +5,7 @@ using Android.OS;
 using Android.Content;
 using PhotoMagnet;
 using Android.App;
+using PhotoMagnetLib;
 
 namespace PhotoMagnet
 {

@@ -554,7 +554,7 @@ namespace PhotoMagnet
 			public const int ic_white_new = 2130837658;
 			
 			// aapt resource value: 0x7f02009b
-			public const int Icon = 2130837659;
+			public const int icon = 2130837659;
 			
 			// aapt resource value: 0x7f02009c
 			public const int IconLite = 2130837660;
@@ -648,6 +648,66 @@ namespace PhotoMagnet
 			
 			// aapt resource value: 0x7f0200ba
 			public const int Wrong = 2130837690;
+			
+			// aapt resource value: 0x7f0200bb
+			public const int action_add = 2130837691;
+			
+			// aapt resource value: 0x7f0200bc
+			public const int ani_sharing = 2130837692;
+			
+			// aapt resource value: 0x7f0200bd
+			public const int ic_action_place = 2130837693;
+			
+			// aapt resource value: 0x7f0200be
+			public const int ic_menu_gallery = 2130837694;
+			
+			// aapt resource value: 0x7f0200bf
+			public const int ic_stat_facebook = 2130837695;
+			
+			// aapt resource value: 0x7f0200c0
+			public const int icon_search_light = 2130837696;
+			
+			// aapt resource value: 0x7f0200c1
+			public const int label_textview = 2130837697;
+			
+			// aapt resource value: 0x7f0200c2
+			public const int Logo128 = 2130837698;
+			
+			// aapt resource value: 0x7f0200c3
+			public const int photomagnet = 2130837699;
+			
+			// aapt resource value: 0x7f0200c4
+			public const int settings = 2130837700;
+			
+			// aapt resource value: 0x7f0200c5
+			public const int simple_dropdown_item_1line = 2130837701;
+			
+			// aapt resource value: 0x7f0200c6
+			public const int spinner_drop = 2130837702;
+			
+			// aapt resource value: 0x7f0200c7
+			public const int Stamp_Apricot = 2130837703;
+			
+			// aapt resource value: 0x7f0200c8
+			public const int Stamp_Blue = 2130837704;
+			
+			// aapt resource value: 0x7f0200c9
+			public const int Stamp_BlueLight = 2130837705;
+			
+			// aapt resource value: 0x7f0200ca
+			public const int Stamp_BluePurple = 2130837706;
+			
+			// aapt resource value: 0x7f0200cb
+			public const int Stamp_ChartreusePastel = 2130837707;
+			
+			// aapt resource value: 0x7f0200cc
+			public const int Stamp_ForestGreen = 2130837708;
+			
+			// aapt resource value: 0x7f0200cd
+			public const int Stamp_GoldenRod = 2130837709;
+			
+			// aapt resource value: 0x7f0200ce
+			public const int Stamp_Indigo = 2130837710;
 			
 			static Drawable()
 			{
@@ -758,6 +818,9 @@ namespace PhotoMagnet
 			// aapt resource value: 0x7f090025
 			public const int pnlDetails = 2131296293;
 			
+			// aapt resource value: 0x7f08002f
+			public const int pnlMain = 2131296303;
+			
 			// aapt resource value: 0x7f09001f
 			public const int pnlRemovePeople = 2131296287;
 			
@@ -820,28 +883,28 @@ namespace PhotoMagnet
 			public const int About = 2130903040;
 			
 			// aapt resource value: 0x7f030001
-			public const int facebook = 2130903041;
+			public const int Facebook = 2130903041;
 			
 			// aapt resource value: 0x7f030002
 			public const int Home = 2130903042;
 			
 			// aapt resource value: 0x7f030003
-			public const int MyHome = 2130903043;
+			public const int Main = 2130903043;
 			
 			// aapt resource value: 0x7f030004
-			public const int PhotoBox = 2130903044;
+			public const int PhotoSelection = 2130903044;
 			
 			// aapt resource value: 0x7f030005
-			public const int PhotoDetails = 2130903045;
+			public const int PhotoDetail = 2130903045;
 			
 			// aapt resource value: 0x7f030006
-			public const int PhotoGallery = 2130903046;
+			public const int Photodetails_Main = 2130903046;
 			
 			// aapt resource value: 0x7f030007
 			public const int PhotoRow = 2130903047;
 			
 			// aapt resource value: 0x7f030008
-			public const int wizard = 2130903048;
+			public const int Wizard = 2130903048;
 			
 			static Layout()
 			{
