@@ -63,6 +63,7 @@ namespace DeviceShell
         {
             string[] words = pLine.Split(new[] { ' ' }, 2);
             string rest = words.Length > 1 ? words[1] : "";
+            if (words[0] != "pick" && words[0] != "screen" && words[0] != "back") Device.Menu = null;
             switch (words[0])
             {
                 case "": case "screen": break;
@@ -86,7 +87,10 @@ namespace DeviceShell
                     int item = Enumerable.Range(0, spinner.Adapter.Count).First(i => Text(spinner.Adapter.GetView(i, null, spinner)) == parts[1]);
                     Device.Post(() => spinner.SetSelection(item));
                     break;
-                case "menu": Device.Post(() => Device.Top.OpenOptionsMenu()); break;
+                case "menu":
+                    var top = Device.Top ?? throw new ArgumentException("no activity on the screen");
+                    Device.Post(top.OpenOptionsMenu);
+                    break;
                 case "pick":
                     var menu = Device.Menu;
                     if (menu != null)
@@ -168,7 +172,7 @@ namespace DeviceShell
             if (int.TryParse(pName.Trim('[', ']'), out number) && number > 0 && number <= m_Views.Count) return m_Views[number - 1];
             var shown = m_Views.Where(v => v.Visibility == ViewStates.Visible).ToList();
             return shown.FirstOrDefault(v => v.Id != 0 && Device.ResourceName("Id", v.Id) == pName)
-                ?? shown.FirstOrDefault(v => v is TextView t && (t.Text.Trim() == pName.Trim() || t.Text == "" && t.Hint == pName))
+                ?? shown.FirstOrDefault(v => v is TextView t && (t.Text.Trim() == pName.Trim() || t.Hint == pName))
                 ?? throw new ArgumentException("no view " + pName + " on the screen");
         }
 
@@ -212,7 +216,7 @@ namespace DeviceShell
                 sb.AppendLine((dialog is ProgressDialog ? "progress: " : "dialog: ") + (string.IsNullOrEmpty(dialog.DialogTitle) ? "" : "\"" + dialog.DialogTitle + "\" ")
                     + (dialog.Message ?? "").Replace(System.Environment.NewLine, " ").Trim() + string.Concat(dialog.Buttons.Select(b => " [" + b.Key + "]")));
             if (Device.Menu != null) sb.AppendLine("menu: " + string.Join(" | ", Device.Menu.Items.Select(m => m.TitleFormatted.Trim())));
-            lock (Device.Toasts) { Device.Toasts.ForEach(t => sb.AppendLine("toast: " + t.Trim())); Device.Toasts.Clear(); }
+            lock (Device.Toasts) { Device.Toasts.ForEach(t => sb.AppendLine("toast: " + t.Replace(System.Environment.NewLine, " ").Trim())); Device.Toasts.Clear(); }
             lock (Device.Sent) { Device.Sent.ForEach(t => sb.AppendLine("sent: " + t)); Device.Sent.Clear(); }
             lock (Device.Notifications) foreach (var n in Device.Notifications.Values) sb.AppendLine("notification: " + n.Title + " - " + n.Text);
             if (Device.Result != null) sb.AppendLine("result: " + Device.Result);
