@@ -136,10 +136,23 @@ namespace PhotoMagnet.Tests
         {
             using (var phone = Home())
             {
-                var screen = phone.Do("longcell 0", "cell 1", "menu", "pick Share Selected Photos");
+                var screen = phone.Do("menu", "pick Multiselect ON", "cell 0", "cell 1", "menu", "pick Share Selected Photos");
                 Assert.Contains("sent: chooser \"Share via\": android.intent.action.SEND_MULTIPLE image/jpeg android.intent.extra.STREAM=[file://" + phone.Storage + "/DCIM/c.jpg, file://" + phone.Storage + "/DCIM/b.jpg]", screen);
                 Assert.Contains("dialog: \"About Photo Magnet\"", phone.Do("menu", "pick About"));
                 Assert.Contains("sent: android.intent.action.VIEW https://play.google.com/store/apps/developer?id=Sample+Studio", phone.Do("click Yes"));
+                Assert.DoesNotContain("GreenYellow", phone.Do("menu", "pick Multiselect OFF"));
+            }
+        }
+
+        [Fact]
+        public void WizardFromTheMenuRefreshesHomeOnBack()
+        {
+            using (var phone = Home())
+            {
+                var wizard = phone.Do("menu", "pick Photo Wizard");
+                Assert.Contains("TextView #lblHome \"Home\" (gone)", wizard);
+                phone.Do("choose spType Places", "type \"e.g. office, city\" Lake", "tap \"0 Photos\"", "cell 0", "tap Done", "tap Done");
+                Assert.Contains("{Stamp_BlueLight} \"Lake :1\"", phone.Do("back"));
             }
         }
     }

@@ -70,6 +70,7 @@ namespace PhotoMagnet.Tests
             using (var phone = Home())
             {
                 phone.Do("cell 0", "tap imgMenu", "tap imgEdit");
+                Assert.Contains("suggestions: 555 1234", phone.Do("type \"Type Phone\" 55"));
                 Assert.Contains("toast: Invalid Person name", phone.Do("tap Add"));
                 phone.Do("type \"Type Phone\" call me", "type \"Type Email\" bob@", "type \"Type URL\" not a url");
                 Assert.Contains("toast: Invalid Phone  Invalid email  Invalid URL", phone.Do("tap Apply"));

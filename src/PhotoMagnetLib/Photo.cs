@@ -76,6 +76,7 @@ namespace PhotoMagnetLib
 
         public bool SavePhoto()
         {
+            bool bWriting = WritingPhoto;
             WritingPhoto = true;
             try
             {
@@ -83,7 +84,7 @@ namespace PhotoMagnetLib
             }
             finally
             {
-                WritingPhoto = false;
+                WritingPhoto = bWriting;
             }
         }
 

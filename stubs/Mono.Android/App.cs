@@ -151,9 +151,9 @@ namespace Android.App
 
     public class Notification : Java.Lang.Object
     {
-        public string TickerText, Title, Text;
+        public string Title, Text;
         public PendingIntent ContentIntent;
-        public Notification(int icon, string tickerText, long when) { TickerText = tickerText; }
+        public Notification(int icon, string tickerText, long when) { }
         public void SetLatestEventInfo(Context context, string contentTitle, string contentText, PendingIntent contentIntent)
         {
             Title = contentTitle;

@@ -49,7 +49,6 @@ namespace Android.Content
         public string Action, Type;
         public System.Type Component;
         public Net.Uri Data;
-        public ActivityFlags Flags;
         Bundle m_Extras;
 
         public Intent() { }
@@ -65,7 +64,7 @@ namespace Android.Content
         public Intent SetType(string type) { Type = type; return this; }
         public Intent SetData(Net.Uri data) { Data = data; return this; }
         public Intent SetDataAndType(Net.Uri data, string type) { Data = data; Type = type; return this; }
-        public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
+        public Intent AddFlags(ActivityFlags flags) { return this; }
         public static Intent CreateChooser(Intent target, string title)
         {
             return new Intent("android.intent.action.CHOOSER").PutExtra("android.intent.extra.INTENT", target).PutExtra("android.intent.extra.TITLE", title);

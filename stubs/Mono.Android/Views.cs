@@ -147,8 +147,7 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public const int FillParent = -1, WrapContent = -2;
-            public int Width, Height;
-            public LayoutParams(int width, int height) { Width = width; Height = height; }
+            public LayoutParams(int width, int height) { }
         }
 
         internal readonly List<View> Children = new List<View>();
