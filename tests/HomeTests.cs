@@ -9,14 +9,9 @@ namespace PhotoMagnet.Tests
     public class HomeTests
     {
         //eleven tags: the app opens the home screen at once
-        static Phone Home(params string[] pExtra)
+        static Phone Home()
         {
-            var phone = new Phone();
-            phone.Photo("DCIM/a.jpg", "0=Alice;1=Party");
-            phone.Photo("DCIM/b.jpg", "0=Alice;0=Bob;2=Park");
-            phone.Photo("DCIM/c.jpg", "0=Bob;2=Park;0=Carol;0=Dan;0=Eve;0=Fay");
-            phone.Start(pExtra);
-            return phone;
+            return Phone.Started("0=Alice;1=Party", "0=Alice;0=Bob;2=Park", "0=Bob;2=Park;0=Carol;0=Dan;0=Eve;0=Fay");
         }
 
         static string Tags(Phone pPhone, string pFile)

@@ -38,6 +38,15 @@ namespace PhotoMagnet.Tests
             return file;
         }
 
+        /// <summary>A phone whose DCIM holds a.jpg, b.jpg, ... with these comments (null: none), the app started.</summary>
+        public static Phone Started(params string[] pComments)
+        {
+            var phone = new Phone();
+            for (int i = 0; i < pComments.Length; i++) phone.Photo("DCIM/" + (char)('a' + i) + ".jpg", pComments[i]);
+            phone.Start();
+            return phone;
+        }
+
         public string Start(params string[] pArgs)
         {
             string shell = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DeviceShell.exe");

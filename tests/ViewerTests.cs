@@ -7,14 +7,9 @@ namespace PhotoMagnet.Tests
     // J5 the viewer, J6 photo details, J7 other apps opening photos, J8 the picker
     public class ViewerTests
     {
-        static Phone Home(params string[] pExtra)
+        static Phone Home()
         {
-            var phone = new Phone();
-            phone.Photo("DCIM/a.jpg", "0=Alice;6=Sunset;0=Carol;0=Dan;0=Eve;0=Fay;0=Gil");
-            phone.Photo("DCIM/b.jpg", "0=Bob;5=bob@example.com;8=http://example.com;4=555 1234");
-            phone.Photo("DCIM/c.jpg");
-            phone.Start(pExtra);
-            return phone;
+            return Phone.Started("0=Alice;6=Sunset;0=Carol;0=Dan;0=Eve;0=Fay;0=Gil", "0=Bob;5=bob@example.com;8=http://example.com;4=555 1234", null);
         }
 
         static string Uri(Phone pPhone, string pFile)

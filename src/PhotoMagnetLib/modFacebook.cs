@@ -13,7 +13,7 @@ namespace PhotoMagnetLib
 
     public static class modFacebook
     {
-        public static string AppID = Environment.GetEnvironmentVariable("FACEBOOK_APP_ID") ?? "photomagnet";
+        public static string AppID = "photomagnet";
         public static string Permissions = "user_photos,friends_photos";
         public static string Token = "";
         public static DataSet m_dsFacebook = new DataSet();

@@ -188,11 +188,7 @@ namespace DeviceShell
             if (Device.Main == Android.OS.Looper.MyLooper()) touch(); else Device.Post(touch);
         }
 
-        static View Cell(GridView pGrid, int pPosition)
-        {
-            var cell = pGrid.Adapter.GetView(pPosition, null, pGrid);
-            return cell;
-        }
+        static View Cell(GridView pGrid, int pPosition) { return pGrid.Adapter.GetView(pPosition, null, pGrid); }
 
         static List<Dialog> Dialogs() { lock (Device.Dialogs) return Device.Dialogs.ToList(); }
 

@@ -120,7 +120,7 @@ namespace StandIn
             var target = pIntent.Extras?.Get("android.intent.extra.INTENT") as Intent;
             if (target != null) return "chooser \"" + pIntent.Extras.Get("android.intent.extra.TITLE") + "\": " + Describe(target);
             string text = pIntent.Action + (pIntent.Type != null ? " " + pIntent.Type : "") + (pIntent.Data != null ? " " + pIntent.Data : "");
-            return pIntent.Extras == null ? text : text + " " + string.Join(" ", pIntent.Extras.Keys.Select(k => k + "=" + pIntent.Extras.Get(k)));
+            return pIntent.Extras == null ? text : text + " " + string.Join(" ", pIntent.Extras.KeySet().Select(k => k + "=" + pIntent.Extras.Get(k)));
         }
 
         /// <summary>Runs after each UI message, as a layout pass: a spinner that is shown selects its item.</summary>

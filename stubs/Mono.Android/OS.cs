@@ -18,7 +18,6 @@ namespace Android.OS
         internal void Put(string key, object value) { m_Values[key] = value; }
         public object Get(string key) { return m_Values.TryGetValue(key, out object value) ? value : null; }
         public ICollection<string> KeySet() { return m_Values.Keys; }
-        public IEnumerable<string> Keys { get { return m_Values.Keys; } }
     }
 
     /// <summary>A thread's message queue: Loop runs posted messages until Quit (or Thread.Abort).</summary>
