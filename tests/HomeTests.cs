@@ -47,10 +47,15 @@ namespace PhotoMagnet.Tests
         {
             using (var phone = Home())
             {
-                Assert.Contains("suggestions: Carol :1", phone.Do("type Search Ca"));
-                var screen = phone.Do("pick Carol :1");
-                Assert.Contains("{Stamp_Apricot} \"Carol\"", screen);
-                Assert.Contains("toast: 1 Photos displayed.", screen);
+                //the chip shown last: chips of equal count have no fixed order
+                string chips = phone.Screen.Substring(phone.Screen.IndexOf("#pnlAvailable"));
+                chips = chips.Substring(0, chips.IndexOf("#gvPhotos"));
+                string last = chips.Substring(chips.LastIndexOf("} \"") + 3).Split('"')[0];
+                string name = last.Split(':')[0].Trim();
+                Assert.Contains("suggestions: " + last, phone.Do("type Search " + name));
+                var screen = phone.Do("pick " + last);
+                Assert.Contains("\"" + name + "\"", screen.Substring(0, screen.IndexOf("#pnlAvailable")));
+                Assert.Contains("toast: " + last.Split(':')[1] + " Photos displayed.", screen);
             }
         }
 

@@ -612,7 +612,7 @@ namespace PhotoMagnet
         {
             TextView txt = (AutoCompleteTextView)sender;
             if (!txt.Text.Contains(":")) return;
-            for (int i = 1; i < pnlAvailable.ChildCount - 1; i++)
+            for (int i = 1; i < pnlAvailable.ChildCount; i++)
             {
                 try
                 {
