@@ -48,8 +48,7 @@ namespace PhotoMagnet.Tests
             using (var phone = Home())
             {
                 //the chip shown last: chips of equal count have no fixed order
-                string chips = phone.Screen.Substring(phone.Screen.IndexOf("#pnlAvailable"));
-                chips = chips.Substring(0, chips.IndexOf("#gvPhotos"));
+                string chips = phone.Screen.Substring(0, phone.Screen.IndexOf("#gvPhotos"));
                 string last = chips.Substring(chips.LastIndexOf("} \"") + 3).Split('"')[0];
                 string name = last.Split(':')[0].Trim();
                 Assert.Contains("suggestions: " + last, phone.Do("type Search " + name));

@@ -27,7 +27,6 @@ namespace DeviceShell
 
         static int Main(string[] args)
         {
-            string app = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PhotoMagnet.dll");
             bool launch = true;
             for (int i = 0; i < args.Length; i++)
             {
@@ -38,14 +37,13 @@ namespace DeviceShell
                     case "--contacts": Device.ContactsFile = args[++i]; break;
                     case "--offline": Device.Online = false; break;
                     case "--web": var host = args[++i].Split(new[] { '=' }, 2); Device.WebHosts[host[0]] = host[1]; break;
-                    case "--app": app = args[++i]; break;
                     case "--no-launch": launch = false; break;
                     default:
                         Console.Error.WriteLine("usage: DeviceShell.exe --storage <photos folder> --files <app files folder> [--contacts <file>] [--offline] [--web facebook.com=http://127.0.0.1:5080] [--no-launch]");
                         return 2;
                 }
             }
-            Device.Boot(Assembly.LoadFrom(app));
+            Device.Boot(Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PhotoMagnet.dll")));
             if (launch) Device.Launch();
             while (true)
             {

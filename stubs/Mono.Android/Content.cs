@@ -156,7 +156,7 @@ namespace Android.Content.PM
 {
     [Flags]
     public enum ConfigChanges { Keyboard = 0x10, KeyboardHidden = 0x20, Orientation = 0x80, ScreenSize = 0x400 }
-    public enum LaunchMode { Multiple, SingleTop, SingleTask, SingleInstance }
+    public enum LaunchMode { SingleInstance = 3 }
 }
 
 namespace Android.Content.Res

@@ -179,7 +179,7 @@ namespace Android.Widget
     using Android.Views;
 
     public enum ToastLength { Short = 0, Long = 1 }
-    public enum Orientation { Horizontal = 0, Vertical = 1 }
+    public enum Orientation { Horizontal = 0 }
 
     public class Toast : Java.Lang.Object
     {

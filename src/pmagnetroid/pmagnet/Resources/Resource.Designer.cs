@@ -818,7 +818,7 @@ namespace PhotoMagnet
 			// aapt resource value: 0x7f090025
 			public const int pnlDetails = 2131296293;
 			
-			// aapt resource value: 0x7f08002f
+			// aapt resource value: 0x7f09002f
 			public const int pnlMain = 2131296303;
 			
 			// aapt resource value: 0x7f09001f
