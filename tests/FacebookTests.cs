@@ -71,9 +71,12 @@ namespace PhotoMagnet.Tests
                 var screen = phone.Do("tap Bob Green");
                 Assert.Contains("toast: 2 Photos found.", screen);
                 Assert.Contains("ImageView #imgDownload (gone)", screen);
-                Assert.Contains("cell 0: WebView " + server.Url + "/images/100_9001_s.jpg", screen);
+                Assert.Contains("cell 0: WebView " + server.Url + "/images/100_9001_s.jpg layer=software", screen);
                 Assert.Contains("ImageView #imgDownload\n", phone.Do("cell 0"));
+                var watch = System.Diagnostics.Stopwatch.StartNew();
                 Assert.Contains("toast: 1 Photos downloaded.", phone.Do("tap imgDownload"));
+                Assert.True(watch.ElapsedMilliseconds < 1000, "the screen froze while downloading");
+                Assert.DoesNotContain("progress:", phone.Screen);
                 string file = Path.Combine(phone.Storage, "PhotoMagnet/Facebook/100_9001_n.jpg");
                 Assert.True(File.Exists(file));
                 screen = phone.Do("back");
@@ -86,6 +89,13 @@ namespace PhotoMagnet.Tests
         }
 
         [Fact]
+        public void SignInReadsTheRedirectsKeysByTheirWholeNames()
+        {
+            var redirect = new System.Uri("https://www.facebook.com/connect/login_success.html#long_lived_access_token=L1&access_token=T2&expires_in=5");
+            Assert.Equal("T2", redirect.QueryString("access_token"));
+        }
+
+        [Fact]
         public void PageSearchRefusesOneCharacterAndFindsPagesByName()
         {
             using (var server = new FacebookServer())
@@ -93,7 +103,10 @@ namespace PhotoMagnet.Tests
             {
                 phone.Do("menu", "pick Facebook Photos", "choose spType Pages", "type txtSearch j");
                 Assert.Contains("toast: Invalid search", phone.Do("tap imgSearch"));
-                var screen = phone.Do("type txtSearch jazz", "enter txtSearch");
+                phone.Do("type txtSearch jazz");
+                var watch = System.Diagnostics.Stopwatch.StartNew();
+                var screen = phone.Do("enter txtSearch");
+                Assert.True(watch.ElapsedMilliseconds < 1000, "the screen froze while searching");
                 Assert.Contains("{ic_action_place} \"City Jazz Band\"", screen);
                 Assert.DoesNotContain("Lighthouse", screen);
                 phone.Do("tap City Jazz Band", "cell 0", "tap imgDownload");

@@ -44,7 +44,10 @@ namespace PhotoMagnet.Tests
                 Assert.DoesNotContain("cat.jpg", box);
                 Assert.Contains("\"1 Photos Selected.\"", phone.Do("cell 0"));
                 Assert.Contains("\"1 Photos\"", phone.Do("tap Done"));
+                var watch = System.Diagnostics.Stopwatch.StartNew();
                 var screen = phone.Do("tap Done");
+                Assert.True(watch.ElapsedMilliseconds < 2000, "the screen froze while saving");
+                Assert.DoesNotContain("progress:", screen);
                 Assert.Contains("toast: Changes written.", screen);
                 Assert.Contains("\"0 Photos\"", screen);
                 Assert.Equal(new[] { "1 Picnic" }, Tags(phone));

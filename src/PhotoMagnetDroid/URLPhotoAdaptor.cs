@@ -63,11 +63,11 @@ namespace PhotoMagnet
                 webPhoto.SetBackgroundColor(Color.Black);
                 if ((int)Android.OS.Build.VERSION.SdkInt > 9)
                 {
-                    Java.Lang.Integer lHW = null;
-                    Paint myPaint = null;
+                    Java.Lang.Class lHW = Java.Lang.Integer.Type;
+                    Java.Lang.Class myPaint = Java.Lang.Class.FromType(typeof(Paint));
                     try
                     {
-                        Method setLayerTypeMethod = webPhoto.Class.GetMethod("setLayerType", lHW.Class, myPaint.Class);
+                        Method setLayerTypeMethod = webPhoto.Class.GetMethod("setLayerType", lHW, myPaint);
                         if (setLayerTypeMethod != null) setLayerTypeMethod.Invoke(webPhoto, 1, null);
 
                     }

@@ -98,13 +98,12 @@ namespace PhotoMagnet
             pnlMain.RemoveAllViews();
             ClearPhotoBox();
             txtSearch.Text = txtSearch.Text.Trim();
-            if (txtSearch.Text.Length == 1)
+            if (txtSearch.Text.Length < 2)
             {
                 modCommon.ShowMessage("Invalid search",ToastLength.Long);
                 return;
             }
             DoWork();
-            PostRenderScreen();
         }
 
         void imgDownload_Click(object sender, EventArgs e)
@@ -129,25 +128,14 @@ namespace PhotoMagnet
 					progress.Show();
                     act.BeginInvoke((a) =>
                     {
-                        act.EndInvoke(a);
+                        try { act.EndInvoke(a); }
+                        catch (Exception ex) { RunOnUiThread(() => ex.LogIt()); }
+                        //the progress is closed on its own thread, which then ends; the count is shown on the UI thread
+                        mUserLocationHandler.Post(() => { progress.Dismiss(); mUserLocationHandler.Looper.Quit(); RunOnUiThread(() => modCommon.ShowMessage(iPhotos+" Photos downloaded.",ToastLength.Short)); });
                     }, null);
 					Looper.Loop();
                 });
 				modalThread.Start();
-
-                while (true)
-                {
-                    if (bTaskDone)
-                        break;
-                    else
-                    {
-                        SystemClock.Sleep(800);
-                        System.Threading.Thread.Sleep(500);
-                    }
-                }
-				modalThread.Abort();
-                progress.Dismiss();
-                modCommon.ShowMessage(iPhotos+" Photos downloaded.",ToastLength.Short);
             }
         }
 
@@ -174,7 +162,7 @@ namespace PhotoMagnet
                             byte[] bytes = System.IO.File.ReadAllBytes(sLargeFile);
                             Bitmap bitmap = BitmapFactory.DecodeByteArray(bytes, 0, bytes.Length);
                             bitmap = Bitmap.CreateScaledBitmap(bitmap, bitmap.Width, bitmap.Height, true);
-                            using (var stream = System.IO.File.Open(sLargeFile, FileMode.OpenOrCreate))
+                            using (var stream = System.IO.File.Open(sLargeFile, FileMode.Create))
                             {
                                 bitmap.Compress(Bitmap.CompressFormat.Jpeg, 90, stream);
                             }
@@ -208,7 +196,6 @@ namespace PhotoMagnet
                     case ENUM_FACEBOOK_TYPES.My_Albums:
                         string pid = pRow["pid"].ToString();
                         DataRow[] rows = PhotoMagnetLib.modFacebook.ToFBTable(ENUM_FBTables.Photo_Tag).Select("pid='" + pid.Replace("'", "''") + "'");
-                        if (rows.Length > 0)
                         {
                             foreach (DataRow row in rows)
                             {
@@ -266,8 +253,10 @@ namespace PhotoMagnet
                 if (modFacebook.m_dsFacebook.Tables.Count == 0)
                     DoWork();
                 else
+                {
                     RenderScreen();
-                PostRenderScreen();                
+                    PostRenderScreen();
+                }
             }
             else
             {
@@ -296,25 +285,15 @@ namespace PhotoMagnet
                 progress.Show();
                 act.BeginInvoke((a) =>
                 {
-                    act.EndInvoke(a);
+                    try { act.EndInvoke(a); }
+                    catch (Exception ex) { RunOnUiThread(() => ex.LogIt()); }
+                    //the progress is closed on its own thread, which then ends; the labels are drawn on the UI thread
+                    mUserLocationHandler.Post(() => { progress.Dismiss(); mUserLocationHandler.Looper.Quit(); RunOnUiThread(PostRenderScreen); });
                 }, null);
                 Looper.Loop();
 
             });
             modalThread.Start();
-
-            while (true)
-            {
-                if (bTaskDone)
-                    break;
-                else
-                {
-                    SystemClock.Sleep(800);
-                    System.Threading.Thread.Sleep(500);
-                }
-            }
-            modalThread.Abort();
-            progress.Dismiss();
         }
 
         public override void OnBackPressed()

@@ -390,22 +390,18 @@ namespace PhotoMagnet
                             progress.SetCanceledOnTouchOutside(false);
                             progress.SetCancelable(false);
                             progress.Show();
-                            act.BeginInvoke(a => { act.EndInvoke(a); }, null);
+                            act.BeginInvoke(a =>
+                            {
+                                try { act.EndInvoke(a); }
+                                catch (Exception ex) { RunOnUiThread(() => ex.LogIt()); }
+                                //the progress is closed on its own thread, which then ends; the screen is drawn again on the UI thread
+                                mUserLocationHandler.Post(() => { progress.Dismiss(); mUserLocationHandler.Looper.Quit(); RunOnUiThread(RenderScreen); });
+                            }, null);
                             // Starting the Looper
                             Looper.Loop();
                         }));
                         //starting the thread
                         t.Start();
-                        while (true)
-                        {
-                            if (bPhotoWriteDone)
-                                break;
-                            SystemClock.Sleep(1500);
-                            Thread.Sleep(1000);
-                        }
-                        t.Abort();
-                        progress.Dismiss();
-                        RenderScreen();
                     }
                     break;
                 case EDIT_PHOTOS:
@@ -433,23 +429,18 @@ namespace PhotoMagnet
                             progress.SetCanceledOnTouchOutside(false);
                             progress.SetCancelable(false);
                             progress.Show();
-                            act.BeginInvoke(a => { act.EndInvoke(a); }, null);
+                            act.BeginInvoke(a =>
+                            {
+                                try { act.EndInvoke(a); }
+                                catch (Exception ex) { RunOnUiThread(() => ex.LogIt()); }
+                                //the progress is closed on its own thread, which then ends; the screen is drawn again on the UI thread
+                                bulkHandler.Post(() => { progress.Dismiss(); bulkHandler.Looper.Quit(); RunOnUiThread(RenderScreen); });
+                            }, null);
                             // Starting the Looper
                             Looper.Loop();
                         }));
                         //starting the thread
                         bulkThread.Start();
-                        while (true)
-                        {
-                            if (bPhotoWriteDone)
-                                break;
-                            SystemClock.Sleep(1500);
-                            Thread.Sleep(1000);
-                        }
-                        bulkHandler.Looper.Quit();
-                        bulkThread.Abort();
-                        progress.Dismiss();
-                        RenderScreen();
                     }
                     break;
             }
@@ -581,7 +572,7 @@ namespace PhotoMagnet
                 AutoCompleteTextView txtSearch = new AutoCompleteTextView(this);
                 txtSearch.SetTextColor(Color.White);
                 txtSearch.TextSize = 12;
-                ArrayAdapter<string> adapter = new ArrayAdapter<string>(this, Resource.Drawable.icon_search_light, List);
+                ArrayAdapter<string> adapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleDropDownItem1Line, List);
                 txtSearch.Adapter = adapter;
                 pnlAvailable.AddView(txtSearch, 0);
                 txtSearch.Threshold = 1;
@@ -652,7 +643,7 @@ namespace PhotoMagnet
         void lblAvailable_Click(object sender, EventArgs e)
         {
             TextView thisTextView = (TextView)sender;
-            Filter.Rows.Add(new object[] { thisTextView.Tag.ToString(), thisTextView.Text.Split(':')[0].Trim() });
+            Filter.Rows.Add(new object[] { thisTextView.Tag.ToString(), thisTextView.Text.Substring(0, thisTextView.Text.LastIndexOf(':')).Trim() });
             RenderScreen();
         }
 

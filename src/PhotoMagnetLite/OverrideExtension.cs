@@ -34,7 +34,7 @@ namespace PhotoMagnet
         public static Int64 ToUnixTime(this DateTime date)
         {
             DateTime baseDateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-            return Convert.ToInt64((date - baseDateTime).TotalSeconds);
+            return Convert.ToInt64((date.ToUniversalTime() - baseDateTime).TotalSeconds);
         }
 
         #endregion
@@ -58,9 +58,9 @@ namespace PhotoMagnet
             string[] arrQueries = strQuery.Replace("?", "").Replace("#", "").Split("&".ToCharArray());
             foreach (string str in arrQueries)
             {
-                if (str.Contains(QueryKey + "="))
+                if (str.StartsWith(QueryKey + "="))
                 {
-                    return str.Replace(QueryKey + "=", "");
+                    return str.Substring(QueryKey.Length + 1);
                 }
             }
             return "";

@@ -112,7 +112,7 @@ namespace PhotoMagnet
                     txtEmail.TextSize = 12;
                     txtEmail.SetTextColor(Color.White);
                     txtEmail.Tag = PhotoMagnetLib.modExtensions.ToInt(tag);
-                    var arrayAdapter = new ArrayAdapter<string>(this, 2130837678, modCommon.GetAutoList(tag));
+                    var arrayAdapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleDropDownItem1Line, modCommon.GetAutoList(tag));
                     txtEmail.Adapter = arrayAdapter;
                     pnl.AddView(txtEmail, param);
 
@@ -156,10 +156,10 @@ namespace PhotoMagnet
             txtPerson = new AutoCompleteTextView(this);
             txtPerson.Hint = "Add Person";
             txtPerson.TextSize = 12;
-            txtPerson.InputType = InputTypes.TextVariationPersonName;
+            txtPerson.InputType = InputTypes.ClassText | InputTypes.TextVariationPersonName;
             txtPerson.SetTextColor(Color.White);
             txtPerson.Threshold = 1;
-            var arrayAdapter1 = new ArrayAdapter<string>(this, 2130837678, modCommon.GetAutoList(ENUM_Tag.People));
+            var arrayAdapter1 = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleDropDownItem1Line, modCommon.GetAutoList(ENUM_Tag.People));
             txtPerson.Adapter = arrayAdapter1;
             pnlAdd.AddView(txtPerson, param);
             TextView imgAdd = new TextView(this);
@@ -167,7 +167,7 @@ namespace PhotoMagnet
             imgAdd.TextSize = 12;
             imgAdd.SetTextColor(Color.White);
             imgAdd.SetCompoundDrawablesWithIntrinsicBounds(this.Resources.GetDrawable(Resource.Drawable.action_add), null, null, null);
-            imgAdd.SetBackgroundResource(2130837522);
+            imgAdd.SetBackgroundResource(Resource.Drawable.apptheme_btn_default_holo_light);
             pnlAdd.AddView(imgAdd);
             imgAdd.Click += lblAdd_Click;
 

@@ -100,7 +100,7 @@ namespace PhotoMagnet
             lblPhotos.UnderLine();
             lblPhotos.Click += new EventHandler(lblPhotos_Click);
 
-            txtName.InputType = InputTypes.TextVariationPersonName;
+            txtName.InputType = InputTypes.ClassText | InputTypes.TextVariationPersonName;
             txtName.TextSize = 12;
             txtName.LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.WrapContent, LinearLayout.LayoutParams.WrapContent, 1);
             txtName.TextChanged += new EventHandler<Android.Text.TextChangedEventArgs>(txtName_TextChanged);
@@ -140,7 +140,6 @@ namespace PhotoMagnet
 
         public override void OnBackPressed()
         {
-            this.Finish();
             if (modCommon.bWizardFirstTime)
             {
                 modCommon.bWizardFirstTime = false;
@@ -148,7 +147,8 @@ namespace PhotoMagnet
                 PhotoWatcher.StartWatching();
                 return;
             }
-            else if (bPhotosAdded && modCommon.gvarMyHome != null)
+            this.Finish();
+            if (bPhotosAdded && modCommon.gvarMyHome != null)
                 modCommon.gvarMyHome.TaskDone(45689, null);
         }
 
@@ -232,7 +232,11 @@ namespace PhotoMagnet
 
                 act.BeginInvoke((a) =>
                 {
-                    act.EndInvoke(a);
+                    Action done = PhotoWriteDone;
+                    try { act.EndInvoke(a); }
+                    catch (Exception ex) { done = () => ex.LogIt(); }
+                    //the progress is closed on its own thread, which then ends; the screen goes on on the UI thread
+                    mUserLocationHandler.Post(() => { progress.Dismiss(); mUserLocationHandler.Looper.Quit(); RunOnUiThread(done); });
                 }, null);
 
                 Android.OS.Looper.Loop();
@@ -240,26 +244,17 @@ namespace PhotoMagnet
             }));
             t.Start();
 
-            while (true)
+            void PhotoWriteDone()
             {
-                if (bPhotoWriteDone == true)
-                {
-                    break;
-                }
-                Android.OS.SystemClock.Sleep(1500);
-                System.Threading.Thread.Sleep(1000);
+                this.txtName.Text = "";
+                lblPhotos.Text = "0 Photos";
+                this.bSelectionChanged = true;
+                this.btnDone.Visibility = ViewStates.Gone;
+                if (this.spType.SelectedItemPosition == 0)
+                    this.spType.SetSelection(1);
+
+                modCommon.ShowMessage("Changes written.", ToastLength.Long);
             }
-            t.Abort();
-            progress.Dismiss();
-
-            this.txtName.Text = "";
-            lblPhotos.Text = "0 Photos";
-            this.bSelectionChanged = true;
-            this.btnDone.Visibility = ViewStates.Gone;
-            if (this.spType.SelectedItemPosition == 0)
-                this.spType.SetSelection(1);
-
-            modCommon.ShowMessage("Changes written.", ToastLength.Long);
         }
 
         void SaveChanges()
@@ -411,7 +406,7 @@ namespace PhotoMagnet
                     break;
             }
             this.btnDone.Visibility = ViewStates.Gone;
-            ArrayAdapter<string> adapter1 = new ArrayAdapter<string>(this, R.Drawable.simple_dropdown_item_1line, modCommon.GetAutoList(tag));
+            ArrayAdapter<string> adapter1 = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleDropDownItem1Line, modCommon.GetAutoList(tag));
 
             txtName.Adapter =adapter1;
         }

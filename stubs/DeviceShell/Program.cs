@@ -249,6 +249,7 @@ namespace DeviceShell
             }
             if (pView is ImageView image && image.Bitmap != null) sb.Append(" <" + Path.GetFileName(image.Bitmap.File) + ">");
             if (pView is WebView web) sb.Append(" " + (web.Url ?? System.Text.RegularExpressions.Regex.Match(web.Data ?? "", "src=\"([^\"]*)\"").Groups[1].Value));
+            if (pView.LayerType != LayerType.None) sb.Append(" layer=" + pView.LayerType.ToString().ToLower());
             if (pView.Background != null && pView.Background != "Transparent" && pView.Background != "Black") sb.Append(" bg=" + pView.Background);
             return sb.ToString();
         }

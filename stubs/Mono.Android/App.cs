@@ -58,6 +58,7 @@ namespace Android.App
         public void MoveTaskToBack(bool nonRoot) { Device.InBackground = true; }
         public bool RequestWindowFeature(WindowFeatures feature) { return true; }
         public void SetProgress(int progress) { }
+        public void RunOnUiThread(Action action) { Device.Post(action); }
 
         public void SetContentView(int layoutResID) { Content = Device.Inflate(this, layoutResID); }
         public void AddContentView(View view, ViewGroup.LayoutParams layoutParams)
@@ -101,7 +102,12 @@ namespace Android.App
             Owner = Looper.MyLooper() ?? Device.Main;
             lock (Device.Dialogs) Device.Dialogs.Add(this);
         }
-        public void Dismiss() { lock (Device.Dialogs) Device.Dialogs.Remove(this); }
+        public void Dismiss()
+        {
+            //from another thread, the dismiss is posted to the looper of the thread that showed the dialog
+            if (Owner != null && Owner != Looper.MyLooper()) Owner.Post(Dismiss);
+            else lock (Device.Dialogs) Device.Dialogs.Remove(this);
+        }
 
         public void Click(string pButton)
         {

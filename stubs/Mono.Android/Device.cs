@@ -52,15 +52,16 @@ namespace StandIn
 
         public static void Post(Action pAction) { Main.Post(pAction); }
 
-        /// <summary>Waits until the UI thread has nothing to do, or waits on a dialog that needs a click.</summary>
+        /// <summary>Waits until the UI thread has nothing to do and no progress spins (5 s at most), or waits on a dialog that needs a click.</summary>
         public static void WaitIdle()
         {
+            var until = DateTime.UtcNow.AddSeconds(5);
             for (int stable = 0; stable < 3 && Crash == null && !Killed; )
             {
                 Thread.Sleep(30);
-                bool waitsForUser;
-                lock (Dialogs) waitsForUser = Dialogs.Any(d => d.Buttons.Count > 0);
-                stable = (Main.Idle && Background == 0) || waitsForUser ? stable + 1 : 0;
+                bool waitsForUser, spins;
+                lock (Dialogs) { waitsForUser = Dialogs.Any(d => d.Buttons.Count > 0); spins = Dialogs.Any(d => d is ProgressDialog); }
+                stable = (Main.Idle && Background == 0 && (!spins || DateTime.UtcNow > until)) || waitsForUser ? stable + 1 : 0;
             }
         }
 

@@ -66,6 +66,7 @@ namespace Android.OS
     public class Handler : Java.Lang.Object
     {
         public Looper Looper { get; } = Looper.MyLooper();
+        public bool Post(Action action) { Looper.Post(action); return true; }
     }
 
     public static class SystemClock
@@ -247,7 +248,7 @@ namespace Android
 {
     public static class Resource
     {
-        public static class Layout { public const int SimpleSpinnerItem = 1; }
+        public static class Layout { public const int SimpleSpinnerItem = 1, SimpleDropDownItem1Line = 3; }
         public static class Drawable { public const int IcDialogAlert = 2; }
     }
 }
@@ -264,6 +265,7 @@ namespace Java.Lang
     {
         readonly Type m_Type;
         public Class(Type pType) { m_Type = pType; }
+        public static Class FromType(Type type) { return new Class(type); }
         public Reflect.Method GetMethod(string name, params Class[] parameterTypes)
         {
             var method = m_Type.GetMethods().FirstOrDefault(m => string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase));
@@ -271,7 +273,10 @@ namespace Java.Lang
         }
     }
 
-    public class Integer : Object { }
+    public class Integer : Object
+    {
+        public static Class Type { get { return new Class(typeof(int)); } }
+    }
 
     public class IllegalStateException : InvalidOperationException
     {

@@ -24,6 +24,7 @@ namespace Android.Views
     public enum WindowFeatures { NoTitle = 1 }
     public enum ScrollbarStyles { OutsideOverlay = 0x3000000 }
     public enum MotionEventActions { Down = 0, Up = 1 }
+    public enum LayerType { None = 0, Software = 1, Hardware = 2 }
 
     public class Window : Java.Lang.Object
     {
@@ -106,6 +107,7 @@ namespace Android.Views
         public bool VerticalScrollBarEnabled { get; set; }
         public bool HorizontalScrollBarEnabled { get; set; }
         public string Background;
+        public LayerType LayerType { get; private set; }
         internal Activity ContextMenuOwner;
 
         public event EventHandler Click;
@@ -130,6 +132,7 @@ namespace Android.Views
 
         public void SetBackgroundColor(Color color) { Background = color.Name; }
         public void SetPadding(int left, int top, int right, int bottom) { }
+        public void SetLayerType(LayerType layerType, Paint paint) { LayerType = layerType; }
         public void Invalidate() { }
         public bool RequestFocus() { return true; }
         public bool ShowContextMenu()

@@ -129,6 +129,7 @@ namespace PhotoMagnet
                         else
                         {
                             //--- Internal
+                            cursor.Close();
                             cursor = ContentResolver.Query(MediaStore.Images.Media.InternalContentUri, new string[] { MediaStore.Images.Media.InterfaceConsts.Id }, "_data=? ", rgs, null);
                             if (cursor.MoveToFirst())
                             {
@@ -171,6 +172,7 @@ namespace PhotoMagnet
                             else
                             {
                                 //--- Internal
+                                cursor.Close();
                                 cursor = ContentResolver.Query(MediaStore.Images.Media.InternalContentUri, new string[] { MediaStore.Images.Media.InterfaceConsts.Id }, "_data=? ", rgs, null);
                                 if (cursor.MoveToFirst())
                                 {

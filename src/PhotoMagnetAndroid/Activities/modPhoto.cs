@@ -74,10 +74,8 @@ namespace PhotoMagnet
                 Thread.Sleep(400);
 
             }
-            thb.Abort();
+            mUserLocationHandler.Post(delegate { progress.Dismiss(); progress.Dispose(); mUserLocationHandler.Looper.Quit(); });
             thb = null;
-            progress.Dismiss();
-            progress.Dispose();
 
         }
 

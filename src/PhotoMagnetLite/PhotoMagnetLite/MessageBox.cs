@@ -24,6 +24,7 @@ namespace PhotoMagnet
 
                 DialogResult result = DialogResult.None;
                 bClicked = false;
+                Looper dlgLooper = null;
 
                 Thread dlgThread = new Thread
                     (new ThreadStart(
@@ -31,6 +32,7 @@ namespace PhotoMagnet
                     {
 
                         Looper.Prepare();
+                        dlgLooper = Looper.MyLooper();
 
                         AlertDialog.Builder builder = new AlertDialog.Builder(pActivity);
                         builder.SetTitle(pTitle);
@@ -68,6 +70,7 @@ namespace PhotoMagnet
                     Thread.Sleep((int)1000);
                 }
 
+                dlgLooper.Quit();
                 dlgThread.Abort();
                 return result;
             }

@@ -47,7 +47,7 @@ namespace PhotoMagnet
                 }
                 else if (PhotoRows.Length>0)
                 {
-                    FilteredRows = PhotoRows[0].Table.Select("url like '%" + (value ?? "").Replace("'", "''") + "%'") ;
+                    FilteredRows = PhotoRows[0].Table.Select("url like '%" + System.Text.RegularExpressions.Regex.Replace((value ?? "").Replace("'", "''"), @"[\[\]*%]", "[$0]") + "%'") ;
                 }
                 this.NotifyDataSetChanged();
             }
@@ -150,6 +150,7 @@ namespace PhotoMagnet
                 {
                     uriToSend = Android.Net.Uri.WithAppendedPath(MediaStore.Images.Media.InternalContentUri, dr["PhotoID"] + "");
                 }
+                if (ic != null) ic.Close();
                 retIntent.SetData(uriToSend);
                 modCommon.ForActionPick = false;
                 modCommon.MyPicker.SetResult(Android.App.Result.Ok, retIntent);
