@@ -73,9 +73,8 @@ namespace PhotoMagnet.Tests
                 Assert.Contains("ImageView #imgDownload (gone)", screen);
                 Assert.Contains("cell 0: WebView " + server.Url + "/images/100_9001_s.jpg layer=software", screen);
                 Assert.Contains("ImageView #imgDownload\n", phone.Do("cell 0"));
-                var watch = System.Diagnostics.Stopwatch.StartNew();
-                Assert.Contains("toast: 1 Photos downloaded.", phone.Do("tap imgDownload"));
-                Assert.True(watch.ElapsedMilliseconds < 1000, "the screen froze while downloading");
+                Assert.True(phone.Timed("tap imgDownload") < 1000, "the screen froze while downloading");
+                Assert.Contains("toast: 1 Photos downloaded.", phone.Screen);
                 Assert.DoesNotContain("progress:", phone.Screen);
                 string file = Path.Combine(phone.Storage, "PhotoMagnet/Facebook/100_9001_n.jpg");
                 Assert.True(File.Exists(file));
@@ -104,9 +103,8 @@ namespace PhotoMagnet.Tests
                 phone.Do("menu", "pick Facebook Photos", "choose spType Pages", "type txtSearch j");
                 Assert.Contains("toast: Invalid search", phone.Do("tap imgSearch"));
                 phone.Do("type txtSearch jazz");
-                var watch = System.Diagnostics.Stopwatch.StartNew();
-                var screen = phone.Do("enter txtSearch");
-                Assert.True(watch.ElapsedMilliseconds < 1000, "the screen froze while searching");
+                Assert.True(phone.Timed("enter txtSearch") < 1000, "the screen froze while searching");
+                var screen = phone.Screen;
                 Assert.Contains("{ic_action_place} \"City Jazz Band\"", screen);
                 Assert.DoesNotContain("Lighthouse", screen);
                 phone.Do("tap City Jazz Band", "cell 0", "tap imgDownload");

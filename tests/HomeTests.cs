@@ -70,9 +70,8 @@ namespace PhotoMagnet.Tests
                 Assert.Contains("CheckBox \"Bob\" [ ]", details);
                 Assert.Contains("AutoCompleteTextView \"Park\"", details);
                 phone.Do("type \"Type Address\" Main Street", "type \"Add Person\" Gus", "tap Add", "tap Bob");
-                var watch = System.Diagnostics.Stopwatch.StartNew();
-                Assert.Contains("toast: 3 Photos displayed.", phone.Do("tap Apply"));
-                Assert.True(watch.ElapsedMilliseconds < 2000, "the screen froze while saving");
+                Assert.True(phone.Timed("tap Apply") < 2000, "the screen froze while saving");
+                Assert.Contains("toast: 3 Photos displayed.", phone.Screen);
                 Assert.DoesNotContain("progress:", phone.Screen);
                 Assert.Equal("0 Carol,0 Dan,0 Eve,0 Fay,0 Gus,2 Park,3 Main Street", Tags(phone, "c.jpg"));
                 Assert.Equal("0 Alice,0 Gus,2 Park,3 Main Street", Tags(phone, "b.jpg"));
@@ -91,9 +90,8 @@ namespace PhotoMagnet.Tests
                 Assert.Contains("cell 0: ImageView <a.jpg>", box);
                 Assert.DoesNotContain("cell 1", box);
                 phone.Do("cell 0");
-                var watch = System.Diagnostics.Stopwatch.StartNew();
-                Assert.Contains("toast: 3 Photos displayed.", phone.Do("tap Done"));
-                Assert.True(watch.ElapsedMilliseconds < 2000, "the screen froze while saving");
+                Assert.True(phone.Timed("tap Done") < 2000, "the screen froze while saving");
+                Assert.Contains("toast: 3 Photos displayed.", phone.Screen);
                 Assert.DoesNotContain("progress:", phone.Screen);
                 Assert.Equal("0 Alice,0 Bob,1 Party", Tags(phone, "a.jpg"));
             }

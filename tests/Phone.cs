@@ -74,6 +74,14 @@ namespace PhotoMagnet.Tests
             return Screen;
         }
 
+        /// <summary>Types one command; returns how long the screen took to answer.</summary>
+        public long Timed(string pCommand)
+        {
+            var watch = Stopwatch.StartNew();
+            Do(pCommand);
+            return watch.ElapsedMilliseconds;
+        }
+
         public string Do(string pCommand)
         {
             m_Shell.StandardInput.WriteLine(pCommand);

@@ -44,9 +44,8 @@ namespace PhotoMagnet.Tests
                 Assert.DoesNotContain("cat.jpg", box);
                 Assert.Contains("\"1 Photos Selected.\"", phone.Do("cell 0"));
                 Assert.Contains("\"1 Photos\"", phone.Do("tap Done"));
-                var watch = System.Diagnostics.Stopwatch.StartNew();
-                var screen = phone.Do("tap Done");
-                Assert.True(watch.ElapsedMilliseconds < 2000, "the screen froze while saving");
+                Assert.True(phone.Timed("tap Done") < 2000, "the screen froze while saving");
+                var screen = phone.Screen;
                 Assert.DoesNotContain("progress:", screen);
                 Assert.Contains("toast: Changes written.", screen);
                 Assert.Contains("\"0 Photos\"", screen);

@@ -42,7 +42,6 @@ namespace PhotoMagnet
 
         ENUM_FACEBOOK_TYPES enSelected;
         ProgressDialog progress;
-        bool bTaskDone;
         DataTable dtCurrent;
         TextView CurrentLabel;
 
@@ -111,7 +110,6 @@ namespace PhotoMagnet
 			if (MyPhotoAdaptor.SelectedPhotos > 0)
             {
                 iPhotos = 0;
-                bTaskDone = false;
                 System.Threading.Thread modalThread = null;
                 Handler mUserLocationHandler = null;
                 modalThread = new System.Threading.Thread(delegate()
@@ -183,7 +181,6 @@ namespace PhotoMagnet
                 }
                 Android.Media.MediaScannerConnection.ScanFile(this, sFiles.ToArray(), null, null);
                 Photo.WritingPhoto = false;
-                bTaskDone = true;
             }
         }
         void TagPhoto(DataRow pRow,string pFile, Photo pPhoto)
@@ -268,7 +265,6 @@ namespace PhotoMagnet
         void DoWork()
         {
 
-            bTaskDone = false;
             System.Threading.Thread modalThread = null;
             Handler mUserLocationHandler = null;
             modalThread = new System.Threading.Thread(delegate()
@@ -360,7 +356,6 @@ namespace PhotoMagnet
 					break;
             }
 			
-            bTaskDone = true;
 			
         }
         DataTable Filter = new DataTable();

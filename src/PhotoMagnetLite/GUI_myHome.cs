@@ -41,7 +41,6 @@ namespace PhotoMagnet
         public PhotoAdaptor MyPhotoAdaptor;
         TextView imgOptions;
         private DataTable Filter = new DataTable();
-        private bool bPhotoWriteDone = true;
         private ProgressDialog progress;
 
         TextView txtTitle = new TextView(Android.App.Application.Context);
@@ -372,7 +371,6 @@ namespace PhotoMagnet
                     }
                     else
                     {
-                        bPhotoWriteDone = false;
                         Thread t = null;
                         // Creating the runnable
                         Handler mUserLocationHandler = null;
@@ -412,7 +410,6 @@ namespace PhotoMagnet
                     }
                     else
                     {
-                        bPhotoWriteDone = false;
                         Thread bulkThread = null;
                         Handler bulkHandler = null;
                         bulkThread = new Thread(new ThreadStart(() =>
@@ -462,7 +459,6 @@ namespace PhotoMagnet
                 ThePhoto.DumpInDB(false);
                 ThePhoto.Dispose();
             }
-            bPhotoWriteDone = true;
         }
 
         void SaveChangesBulk()
@@ -495,7 +491,6 @@ namespace PhotoMagnet
                 ThePhoto.DumpInDB(false);
                 ThePhoto.Dispose();
             }
-            bPhotoWriteDone = true;
         }
 
         void RenderScreen()

@@ -37,7 +37,6 @@ namespace PhotoMagnet
         TextView lblHome;
 
         Button btnDone;
-        bool bPhotoWriteDone = false;
         ProgressDialog progress;
         bool bSaveSucess = true;
         bool bPhotosAdded;
@@ -210,7 +209,6 @@ namespace PhotoMagnet
                 return;
             }
 
-            bPhotoWriteDone = false;
             bSaveSucess = false;
 
             Thread t = null;
@@ -281,7 +279,6 @@ namespace PhotoMagnet
                 photo.Dispose();
             }
             bPhotosAdded = true;
-            bPhotoWriteDone = true;
         }
         
         void lblPhotos_Click(object sender, EventArgs e)

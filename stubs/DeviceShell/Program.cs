@@ -71,6 +71,7 @@ namespace DeviceShell
                 case "cell": case "longcell":
                     var grid = m_Views.OfType<GridView>().First();
                     int n = int.Parse(rest);
+                    if (n < 0 || n >= grid.Adapter.Count) throw new ArgumentException("no cell " + n + " on the screen");
                     Device.Post(() => Tap(Cell(grid, n), words[0] == "longcell"));
                     break;
                 case "type":

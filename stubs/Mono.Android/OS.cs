@@ -66,7 +66,7 @@ namespace Android.OS
     public class Handler : Java.Lang.Object
     {
         public Looper Looper { get; } = Looper.MyLooper();
-        public bool Post(Action action) { Looper.Post(action); return true; }
+        public void Post(Action action) { Looper.Post(action); }
     }
 
     public static class SystemClock

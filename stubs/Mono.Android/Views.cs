@@ -24,7 +24,7 @@ namespace Android.Views
     public enum WindowFeatures { NoTitle = 1 }
     public enum ScrollbarStyles { OutsideOverlay = 0x3000000 }
     public enum MotionEventActions { Down = 0, Up = 1 }
-    public enum LayerType { None = 0, Software = 1, Hardware = 2 }
+    public enum LayerType { None = 0, Software = 1 }
 
     public class Window : Java.Lang.Object
     {
