@@ -83,7 +83,7 @@ namespace PhotoMagnet
             {
                 modFacebook.Token = accessToken;
 
-                modCommon.gvarMyHome.TaskDone(5567889, null);
+                modCommon.gvarMyHome.TaskDone(myHome.FACEBOOK_TOKEN, null);
 
                 parentActivity.Finish();
             }

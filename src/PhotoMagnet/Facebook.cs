@@ -61,7 +61,7 @@ namespace PhotoMagnet
             spType = FindViewById<Spinner>(Resource.Id.spType);
             gvPhotos = FindViewById<GridView>(Resource.Id.gvPhotos);
             gvPhotos.SetBackgroundColor(Color.Black);
-            gvPhotos.SetNumColumns(-1);
+            gvPhotos.SetNumColumns(GridView.AutoFit);
             gvPhotos.SetColumnWidth(96);
             gvPhotos.SetHorizontalSpacing(1);
             gvPhotos.SetVerticalSpacing(1);
@@ -359,7 +359,7 @@ namespace PhotoMagnet
 			
         }
         DataTable Filter = new DataTable();
-        LinearLayout.LayoutParams layoutParams = new LinearLayout.LayoutParams(-2, -2);
+        LinearLayout.LayoutParams layoutParams = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.WrapContent, LinearLayout.LayoutParams.WrapContent);
 		int Position;
 		
 		void lblTag_Click(object sender,EventArgs e)

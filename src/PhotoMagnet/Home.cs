@@ -60,7 +60,7 @@ namespace PhotoMagnet
 			imgDelete.Click += imgDelete_Click;
 
 
-			gvPhotos.SetNumColumns(-1);
+			gvPhotos.SetNumColumns(GridView.AutoFit);
 			gvPhotos.SetColumnWidth(96);
 			gvPhotos.SetHorizontalSpacing(1);
 			gvPhotos.SetVerticalSpacing(1);

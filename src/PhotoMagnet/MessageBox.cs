@@ -67,7 +67,7 @@ namespace PhotoMagnet
                 while (bClicked == false)
                 {
                     Android.OS.SystemClock.Sleep(1500);
-                    Thread.Sleep((int)1000);
+                    Thread.Sleep(1000);
                 }
 
                 dlgLooper.Quit();

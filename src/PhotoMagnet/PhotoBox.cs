@@ -70,7 +70,7 @@ namespace PhotoMagnet
             imgMenu.Click += imgMenu_Click;
 
             //Create our adapter
-            gvPhotos.SetNumColumns(-1);
+            gvPhotos.SetNumColumns(GridView.AutoFit);
             gvPhotos.SetColumnWidth(96);
             gvPhotos.SetHorizontalSpacing(1);
             gvPhotos.SetVerticalSpacing(1);
@@ -141,7 +141,7 @@ namespace PhotoMagnet
             else
             {
 
-                modCommon.gvarMyHome.TaskDone(3465, this);
+                modCommon.gvarMyHome.TaskDone(myHome.PHOTO_COUNT, this);
             }
             Finish();
         }

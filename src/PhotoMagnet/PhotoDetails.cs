@@ -255,7 +255,7 @@ namespace PhotoMagnet
             }
             else
             {
-                modCommon.gvarMyHome.TaskDone(3466, this);
+                modCommon.gvarMyHome.TaskDone(myHome.EDIT_PHOTOS, this);
             }
             Finish();
         }

@@ -67,7 +67,7 @@ namespace PhotoMagnet
 
         TextView lblTitle;
 
-        LinearLayout.LayoutParams layoutParams = new LinearLayout.LayoutParams(-2, -2);
+        LinearLayout.LayoutParams layoutParams = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.WrapContent, LinearLayout.LayoutParams.WrapContent);
 
         bool PopupShown = false;
 
@@ -250,7 +250,7 @@ namespace PhotoMagnet
 
             if (bPhotoAdded && modCommon.gvarMyHome != null)
             {
-                modCommon.gvarMyHome.TaskDone(45689, null);
+                modCommon.gvarMyHome.TaskDone(modCommon.WIZARD_CODE, null);
             }
         }
 
@@ -457,7 +457,7 @@ namespace PhotoMagnet
                     v.TextSize = 12f;
                     v.SetTextColor(Color.White);
                     v.Gravity = GravityFlags.Center;
-                    pnlDetails.AddView(v, -1, -1);
+                    pnlDetails.AddView(v, ViewGroup.LayoutParams.FillParent, ViewGroup.LayoutParams.FillParent);
                 }
             }
             else

@@ -61,14 +61,14 @@ namespace PhotoMagnet
                 webPhoto.SetPadding(2, 2, 2, 2);
 
                 webPhoto.SetBackgroundColor(Color.Black);
-                if ((int)Android.OS.Build.VERSION.SdkInt > 9)
+                if (Android.OS.Build.VERSION.SdkInt > Android.OS.BuildVersionCodes.Gingerbread)
                 {
                     Java.Lang.Class lHW = Java.Lang.Integer.Type;
                     Java.Lang.Class myPaint = Java.Lang.Class.FromType(typeof(Paint));
                     try
                     {
                         Method setLayerTypeMethod = webPhoto.Class.GetMethod("setLayerType", lHW, myPaint);
-                        if (setLayerTypeMethod != null) setLayerTypeMethod.Invoke(webPhoto, 1, null);
+                        if (setLayerTypeMethod != null) setLayerTypeMethod.Invoke(webPhoto, (int)LayerType.Software, null);
 
                     }
                     catch (Exception ex)
@@ -125,7 +125,7 @@ namespace PhotoMagnet
                     ((LinearLayout)MyImage.Parent).SetBackgroundColor(BKG);
                     SelectedPhotos += (Convert.ToBoolean(PhotoRows[position]["checked"])) ? 1 : -1;
                 }
-                if (SelectionChanged != null) SelectionChanged((string)PhotoRows[position]["src_small"].ToString(), Convert.ToBoolean(PhotoRows[position]["checked"]));
+                if (SelectionChanged != null) SelectionChanged(PhotoRows[position]["src_small"].ToString(), Convert.ToBoolean(PhotoRows[position]["checked"]));
             }
 
         }

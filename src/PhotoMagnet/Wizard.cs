@@ -148,7 +148,7 @@ namespace PhotoMagnet
             }
             this.Finish();
             if (bPhotosAdded && modCommon.gvarMyHome != null)
-                modCommon.gvarMyHome.TaskDone(45689, null);
+                modCommon.gvarMyHome.TaskDone(modCommon.WIZARD_CODE, null);
         }
 
         void lblHome_Click(object sender, EventArgs e)
@@ -167,7 +167,7 @@ namespace PhotoMagnet
                 myBuilder.SetPositiveButton("Yes", (sender2, e2) =>
                 {
                     if (bPhotosAdded && modCommon.gvarMyHome != null)
-                        modCommon.gvarMyHome.TaskDone(45689, null);
+                        modCommon.gvarMyHome.TaskDone(modCommon.WIZARD_CODE, null);
                     else
                         this.StartActivity(typeof(myHome));
 
@@ -179,7 +179,7 @@ namespace PhotoMagnet
             else
             {
                 if (bPhotosAdded && modCommon.gvarMyHome != null)
-                    modCommon.gvarMyHome.TaskDone(45689, null);
+                    modCommon.gvarMyHome.TaskDone(modCommon.WIZARD_CODE, null);
                 else
                     this.StartActivity(typeof(myHome));
 

@@ -65,7 +65,7 @@ namespace PhotoMagnet
             pnlAvailable = FindViewById<LinearLayout>(Resource.Id.pnlAvailable);
             gvPhotos = FindViewById<GridView>(Resource.Id.gvPhotos);
             gvPhotos.SetBackgroundColor(Color.Black);
-            gvPhotos.SetNumColumns(-1); gvPhotos.SetColumnWidth(96);
+            gvPhotos.SetNumColumns(GridView.AutoFit); gvPhotos.SetColumnWidth(96);
             gvPhotos.SetHorizontalSpacing(1); gvPhotos.SetVerticalSpacing(1);
 
             imgOptions = new TextView(this);
@@ -208,7 +208,7 @@ namespace PhotoMagnet
                 case ENUM_HOMEMENU.Wizard:
                     var Intent = new Intent(Android.App.Application.Context, typeof(Wizard));
                     Intent.PutExtra("code", "1");
-                    StartActivityForResult(Intent, 45689);
+                    StartActivityForResult(Intent, modCommon.WIZARD_CODE);
                     break;
                 case ENUM_HOMEMENU.Refresh:
                     RenderScreen();
@@ -349,7 +349,7 @@ namespace PhotoMagnet
 
             switch (requestCode)
             {
-                case 45689:
+                case modCommon.WIZARD_CODE:
                     RenderScreen();
                     break;
                 case FACEBOOK_REFRESH:
@@ -582,7 +582,7 @@ namespace PhotoMagnet
             {
                 txtTitle.Text = " Welcome to " + this.Title;
                 txtTitle.Gravity = GravityFlags.Center;
-                pnlSelected.AddView(txtTitle, -1, -1);
+                pnlSelected.AddView(txtTitle, ViewGroup.LayoutParams.FillParent, ViewGroup.LayoutParams.FillParent);
             }
 
             this.Window.SetSoftInputMode(SoftInput.StateAlwaysHidden);

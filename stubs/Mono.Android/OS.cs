@@ -74,7 +74,7 @@ namespace Android.OS
         public static void Sleep(long ms) { Thread.Sleep((int)ms); }
     }
 
-    public enum BuildVersionCodes { Kitkat = 19 }
+    public enum BuildVersionCodes { Gingerbread = 9, Kitkat = 19 }
 
     public static class Build
     {

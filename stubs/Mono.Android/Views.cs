@@ -327,6 +327,7 @@ namespace Android.Widget
     public class GridView : AdapterView
     {
         public GridView(Context context) : base(context) { }
+        public const int AutoFit = -1;
         public void SetNumColumns(int numColumns) { }
         public void SetColumnWidth(int columnWidth) { }
         public void SetHorizontalSpacing(int horizontalSpacing) { }
