@@ -68,18 +68,18 @@ namespace PhotoMagnet
                 else if (URL.Contains("error_description"))
                 {
                     modCommon.ShowMessage(new Uri(URL).QueryString("error_description").Replace("+", " "), ToastLength.Long);
-                    LoginSucceded(string.Empty);
+                    LoginFinished(string.Empty);
                 }
                 else if (URL.Contains("access_token"))
                 {
                     string sAccessToken = new Uri(URL).QueryString("access_token");
 
 
-                    LoginSucceded(sAccessToken);
+                    LoginFinished(sAccessToken);
                 }
             }
 
-            private void LoginSucceded(string accessToken)
+            private void LoginFinished(string accessToken)
             {
                 modFacebook.Token = accessToken;
 

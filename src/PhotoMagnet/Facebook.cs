@@ -111,11 +111,11 @@ namespace PhotoMagnet
             {
                 iPhotos = 0;
                 System.Threading.Thread modalThread = null;
-                Handler mUserLocationHandler = null;
+                Handler progressHandler = null;
                 modalThread = new System.Threading.Thread(delegate()
                 {
                     Looper.Prepare();
-                    mUserLocationHandler = new Handler();
+                    progressHandler = new Handler();
                     Action act = new Action(DownloadPhotos);                    
                     progress = new ProgressDialog(this);
 					progress.SetMessage("Wait ..." + System.Environment.NewLine + System.Environment.NewLine + System.Environment.NewLine + "Downloading photos from facebook...");                    
@@ -129,7 +129,7 @@ namespace PhotoMagnet
                         try { act.EndInvoke(a); }
                         catch (Exception ex) { RunOnUiThread(() => ex.LogIt()); }
                         //the progress is closed on its own thread, which then ends; the count is shown on the UI thread
-                        mUserLocationHandler.Post(() => { progress.Dismiss(); mUserLocationHandler.Looper.Quit(); RunOnUiThread(() => modCommon.ShowMessage(iPhotos+" Photos downloaded.",ToastLength.Short)); });
+                        progressHandler.Post(() => { progress.Dismiss(); progressHandler.Looper.Quit(); RunOnUiThread(() => modCommon.ShowMessage(iPhotos+" Photos downloaded.",ToastLength.Short)); });
                     }, null);
 					Looper.Loop();
                 });
@@ -266,11 +266,11 @@ namespace PhotoMagnet
         {
 
             System.Threading.Thread modalThread = null;
-            Handler mUserLocationHandler = null;
+            Handler progressHandler = null;
             modalThread = new System.Threading.Thread(delegate()
             {
                 Looper.Prepare();
-                mUserLocationHandler = new Handler();
+                progressHandler = new Handler();
                 Action act = new Action(RenderScreen);                
                 progress = new ProgressDialog(this);
                 progress.SetMessage("Wait ..." + System.Environment.NewLine + System.Environment.NewLine + System.Environment.NewLine + "Communicating with facebook..." + System.Environment.NewLine + "May take few minutes");
@@ -284,7 +284,7 @@ namespace PhotoMagnet
                     try { act.EndInvoke(a); }
                     catch (Exception ex) { RunOnUiThread(() => ex.LogIt()); }
                     //the progress is closed on its own thread, which then ends; the labels are drawn on the UI thread
-                    mUserLocationHandler.Post(() => { progress.Dismiss(); mUserLocationHandler.Looper.Quit(); RunOnUiThread(PostRenderScreen); });
+                    progressHandler.Post(() => { progress.Dismiss(); progressHandler.Looper.Quit(); RunOnUiThread(PostRenderScreen); });
                 }, null);
                 Looper.Loop();
 

@@ -94,16 +94,16 @@ namespace PhotoMagnet
             {
                 if (arrFolders.Count == 0)
                 {
-                    DataTable dtblFormatted = new DataTable();
-                    dtblFormatted.Columns.Add("Folder", typeof(string));
+                    DataTable dtFolders = new DataTable();
+                    dtFolders.Columns.Add("Folder", typeof(string));
                     foreach (System.Data.DataRow row in MyPhotoAdaptor.PhotoRows)
                     {
-                        dtblFormatted.Rows.Add(new object[] { System.IO.Path.GetFileName(System.IO.Path.GetDirectoryName(row["url"].ToString())) });
+                        dtFolders.Rows.Add(new object[] { System.IO.Path.GetFileName(System.IO.Path.GetDirectoryName(row["url"].ToString())) });
                     }
-                    dtblFormatted = dtblFormatted.DefaultView.ToTable(true, new string[] { "Folder" });
-                    foreach (System.Data.DataRow RWF in dtblFormatted.Rows)
+                    dtFolders = dtFolders.DefaultView.ToTable(true, new string[] { "Folder" });
+                    foreach (System.Data.DataRow rowFolder in dtFolders.Rows)
                     {
-                        arrFolders.Add(RWF["folder"].ToString());
+                        arrFolders.Add(rowFolder["folder"].ToString());
                     }
 
                 }

@@ -90,9 +90,9 @@ namespace PhotoMagnet
             pnlTags.RemoveAllViews();
 
 
-            List<ENUM_Tag> arr = new List<ENUM_Tag>() { ENUM_Tag.Address, ENUM_Tag.Album, ENUM_Tag.Place, ENUM_Tag.Phone, ENUM_Tag.Email, ENUM_Tag.Date, ENUM_Tag.URL };
+            List<ENUM_Tag> arrTags = new List<ENUM_Tag>() { ENUM_Tag.Address, ENUM_Tag.Album, ENUM_Tag.Place, ENUM_Tag.Phone, ENUM_Tag.Email, ENUM_Tag.Date, ENUM_Tag.URL };
 
-            foreach (var tag in arr)
+            foreach (var tag in arrTags)
             {
                 //For each item add
                 if (tag != ENUM_Tag.People)
@@ -100,47 +100,47 @@ namespace PhotoMagnet
                     LinearLayout pnl = new LinearLayout(this);
                     pnl.Orientation = Android.Widget.Orientation.Horizontal;
 
-                    TextView lblEmail = new TextView(this);
-                    lblEmail.Text = tag.ToString();
-                    lblEmail.TextSize = 12;
-                    lblEmail.SetTextColor(Color.White);
-                    lblEmail.SetCompoundDrawablesWithIntrinsicBounds(modCommon.arrSmallIcons[PhotoMagnetLib.modExtensions.ToInt(tag)], null, null, null);
-                    pnl.AddView(lblEmail);
+                    TextView lblTag = new TextView(this);
+                    lblTag.Text = tag.ToString();
+                    lblTag.TextSize = 12;
+                    lblTag.SetTextColor(Color.White);
+                    lblTag.SetCompoundDrawablesWithIntrinsicBounds(modCommon.arrSmallIcons[PhotoMagnetLib.modExtensions.ToInt(tag)], null, null, null);
+                    pnl.AddView(lblTag);
                     //Autocomplete will have a dropdown of previously used options
-                    AutoCompleteTextView txtEmail = new AutoCompleteTextView(this);
-                    txtEmail.Hint = "Type " + tag.ToString();
-                    txtEmail.TextSize = 12;
-                    txtEmail.SetTextColor(Color.White);
-                    txtEmail.Tag = PhotoMagnetLib.modExtensions.ToInt(tag);
+                    AutoCompleteTextView txtTag = new AutoCompleteTextView(this);
+                    txtTag.Hint = "Type " + tag.ToString();
+                    txtTag.TextSize = 12;
+                    txtTag.SetTextColor(Color.White);
+                    txtTag.Tag = PhotoMagnetLib.modExtensions.ToInt(tag);
                     var arrayAdapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleDropDownItem1Line, modCommon.GetAutoList(tag));
-                    txtEmail.Adapter = arrayAdapter;
-                    pnl.AddView(txtEmail, param);
+                    txtTag.Adapter = arrayAdapter;
+                    pnl.AddView(txtTag, param);
 
                     
                     pnlTags.AddView(pnl);
-                    arrTagViews.Add(txtEmail);
+                    arrTagViews.Add(txtTag);
                     foreach (var kp in modCommon.EditPhoto.Tags)
                     {
                         if (PhotoMagnetLib.modExtensions.ToInt(tag) == PhotoMagnetLib.modExtensions.ToInt(kp.Key))
                         {
-                            txtEmail.Text = kp.Value;
+                            txtTag.Text = kp.Value;
                         }
                     }
-                    txtEmail.Threshold = 1;
+                    txtTag.Threshold = 1;
 
                     switch (tag) 
                     { 
                         case ENUM_Tag.Phone :
-                            txtEmail.InputType = InputTypes.ClassPhone;
+                            txtTag.InputType = InputTypes.ClassPhone;
                             break ;
                         case ENUM_Tag.URL:
-                            txtEmail.InputType = InputTypes.ClassText | InputTypes.TextVariationUri;
+                            txtTag.InputType = InputTypes.ClassText | InputTypes.TextVariationUri;
                             break ;
                         case ENUM_Tag.Email :
-                            txtEmail.InputType = InputTypes.ClassText | InputTypes.TextVariationEmailAddress;
+                            txtTag.InputType = InputTypes.ClassText | InputTypes.TextVariationEmailAddress;
                             break ;
                             default:
-                            txtEmail.InputType = InputTypes.ClassText;
+                            txtTag.InputType = InputTypes.ClassText;
                             break;
 
 

@@ -117,9 +117,9 @@ namespace PhotoMagnet
                         continue;
                     }
 
-                    string[] rgs = { sURL };
+                    string[] selectionArgs = { sURL };
                     //--- External
-                    ICursor cursor = ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri, new string[] { MediaStore.Images.Media.InterfaceConsts.Id }, "_data=? ", rgs, null);
+                    ICursor cursor = ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri, new string[] { MediaStore.Images.Media.InterfaceConsts.Id }, "_data=? ", selectionArgs, null);
                     if (cursor != null)
                     {
                         if (cursor.MoveToFirst())
@@ -130,7 +130,7 @@ namespace PhotoMagnet
                         {
                             //--- Internal
                             cursor.Close();
-                            cursor = ContentResolver.Query(MediaStore.Images.Media.InternalContentUri, new string[] { MediaStore.Images.Media.InterfaceConsts.Id }, "_data=? ", rgs, null);
+                            cursor = ContentResolver.Query(MediaStore.Images.Media.InternalContentUri, new string[] { MediaStore.Images.Media.InterfaceConsts.Id }, "_data=? ", selectionArgs, null);
                             if (cursor.MoveToFirst())
                             {
                                 modCommon.GalleryTable.Rows.Add(new object[] { cursor.GetLong(0).ToString(), sURL });
@@ -158,9 +158,9 @@ namespace PhotoMagnet
                     }
                     else
                     {
-                        string[] rgs = { sURL };
+                        string[] selectionArgs = { sURL };
                         //--- External
-                        ICursor cursor = ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri, new string[] { MediaStore.Images.Media.InterfaceConsts.Id }, "_data=? ", rgs, null);
+                        ICursor cursor = ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri, new string[] { MediaStore.Images.Media.InterfaceConsts.Id }, "_data=? ", selectionArgs, null);
 
                         modCommon.GalleryTable = PhotoMagnetLib.modExtensions.ToTable(PhotoMagnetLib.Enum_Tables.Photo).Clone();
                         if (cursor != null)
@@ -173,7 +173,7 @@ namespace PhotoMagnet
                             {
                                 //--- Internal
                                 cursor.Close();
-                                cursor = ContentResolver.Query(MediaStore.Images.Media.InternalContentUri, new string[] { MediaStore.Images.Media.InterfaceConsts.Id }, "_data=? ", rgs, null);
+                                cursor = ContentResolver.Query(MediaStore.Images.Media.InternalContentUri, new string[] { MediaStore.Images.Media.InterfaceConsts.Id }, "_data=? ", selectionArgs, null);
                                 if (cursor.MoveToFirst())
                                 {
                                     modCommon.GalleryTable.Rows.Add(new object[] { cursor.GetLong(0).ToString(), sURL });
@@ -188,12 +188,12 @@ namespace PhotoMagnet
                 }
                 else
                 {
-                    string x = Intent.Extras.Get("android.intent.extra.STREAM").ToString();
-                    string[] rg = x.Replace("[", "").Replace("]", "").Split(",".ToCharArray());
+                    string sStreams = Intent.Extras.Get("android.intent.extra.STREAM").ToString();
+                    string[] arrUris = sStreams.Replace("[", "").Replace("]", "").Split(",".ToCharArray());
                     modCommon.GalleryTable = PhotoMagnetLib.modExtensions.ToTable(PhotoMagnetLib.Enum_Tables.Photo).Clone();
-                    foreach (string ff in rg)
+                    foreach (string sUri in arrUris)
                     {
-                        ICursor cursor = ContentResolver.Query(Android.Net.Uri.Parse(ff.Trim()), new string[] { MediaStore.Images.Media.InterfaceConsts.Id, MediaStore.Images.Media.InterfaceConsts.Data }, null, null, null);
+                        ICursor cursor = ContentResolver.Query(Android.Net.Uri.Parse(sUri.Trim()), new string[] { MediaStore.Images.Media.InterfaceConsts.Id, MediaStore.Images.Media.InterfaceConsts.Data }, null, null, null);
                         if (cursor != null)
                         {
                             if (cursor.MoveToFirst())

@@ -17,20 +17,20 @@ namespace PhotoMagnet
 
         public static void StartWatching()
         {
-            System.Data.DataTable DataSource = new System.Data.DataTable();
-            DataSource.Columns.Add("Folder", typeof(string));
+            System.Data.DataTable dtFolders = new System.Data.DataTable();
+            dtFolders.Columns.Add("Folder", typeof(string));
 
          
                 foreach (System.Data.DataRow Row in PhotoMagnetLib.modExtensions.ToTable(PhotoMagnetLib.Enum_Tables.Photos).Rows)
                 {
-                    DataSource.Rows.Add(new object[] { System.IO.Path.GetDirectoryName(Row["url"].ToString()) });
+                    dtFolders.Rows.Add(new object[] { System.IO.Path.GetDirectoryName(Row["url"].ToString()) });
                 }
 
-                DataSource = DataSource.DefaultView.ToTable(true, new string[] { "Folder" });
+                dtFolders = dtFolders.DefaultView.ToTable(true, new string[] { "Folder" });
 
             
             MyWatcher Watcher;
-            foreach (System.Data.DataRow Row in DataSource.Rows)
+            foreach (System.Data.DataRow Row in dtFolders.Rows)
             {
                 try
                 {

@@ -51,23 +51,23 @@ namespace PhotoMagnet
         public override global::Android.Views.View GetView(int position, global::Android.Views.View convertView, ViewGroup parent)
         {
             //A simple view with image on child
-            LinearLayout http = null;
+            LinearLayout pnlPhoto = null;
             WebView webPhoto = null;
             if (convertView == null)
             {
-                http = new LinearLayout(Application.Context);
+                pnlPhoto = new LinearLayout(Application.Context);
                 webPhoto = new WebView(Application.Context);
-                http.AddView(webPhoto, 96, 96);
+                pnlPhoto.AddView(webPhoto, 96, 96);
                 webPhoto.SetPadding(2, 2, 2, 2);
 
                 webPhoto.SetBackgroundColor(Color.Black);
                 if (Android.OS.Build.VERSION.SdkInt > Android.OS.BuildVersionCodes.Gingerbread)
                 {
-                    Java.Lang.Class lHW = Java.Lang.Integer.Type;
-                    Java.Lang.Class myPaint = Java.Lang.Class.FromType(typeof(Paint));
+                    Java.Lang.Class intClass = Java.Lang.Integer.Type;
+                    Java.Lang.Class paintClass = Java.Lang.Class.FromType(typeof(Paint));
                     try
                     {
-                        Method setLayerTypeMethod = webPhoto.Class.GetMethod("setLayerType", lHW, myPaint);
+                        Method setLayerTypeMethod = webPhoto.Class.GetMethod("setLayerType", intClass, paintClass);
                         if (setLayerTypeMethod != null) setLayerTypeMethod.Invoke(webPhoto, (int)LayerType.Software, null);
 
                     }
@@ -83,18 +83,18 @@ namespace PhotoMagnet
             }
             else
             {
-                http = (LinearLayout)convertView;
-                webPhoto = (WebView)http.GetChildAt(0);
+                pnlPhoto = (LinearLayout)convertView;
+                webPhoto = (WebView)pnlPhoto.GetChildAt(0);
             }
 
             webPhoto.Tag = position;
-            var BKG = (Convert.ToBoolean(PhotoRows[position]["checked"])) ? Color.GreenYellow : Color.Transparent;
+            var bgColor = (Convert.ToBoolean(PhotoRows[position]["checked"])) ? Color.GreenYellow : Color.Transparent;
 
-            webPhoto.SetBackgroundColor(BKG);
-            http.SetBackgroundColor(BKG);
+            webPhoto.SetBackgroundColor(bgColor);
+            pnlPhoto.SetBackgroundColor(bgColor);
             string strHTML = string.Format(HTML_FORMAT, PhotoRows[position]["src_small"].ToString());
             webPhoto.LoadData(strHTML, "text/html", "UTF-8");
-            return http;
+            return pnlPhoto;
 
         }
         #region Touch handling
@@ -120,9 +120,9 @@ namespace PhotoMagnet
                 if (InSelectMode)
                 {
                     PhotoRows[position]["checked"] = !Convert.ToBoolean(PhotoRows[position]["checked"]);
-                    var BKG = (Convert.ToBoolean(PhotoRows[position]["checked"])) ? Color.GreenYellow : Color.Transparent;
-                    MyImage.SetBackgroundColor(BKG);
-                    ((LinearLayout)MyImage.Parent).SetBackgroundColor(BKG);
+                    var bgColor = (Convert.ToBoolean(PhotoRows[position]["checked"])) ? Color.GreenYellow : Color.Transparent;
+                    MyImage.SetBackgroundColor(bgColor);
+                    ((LinearLayout)MyImage.Parent).SetBackgroundColor(bgColor);
                     SelectedPhotos += (Convert.ToBoolean(PhotoRows[position]["checked"])) ? 1 : -1;
                 }
                 if (SelectionChanged != null) SelectionChanged(PhotoRows[position]["src_small"].ToString(), Convert.ToBoolean(PhotoRows[position]["checked"]));

@@ -21,7 +21,7 @@ namespace PhotoMagnet
    Theme = "@style/AppTheme", MainLauncher = true, WindowSoftInputMode = SoftInput.StateHidden)]
     public class Wizard : Activity
     {
-        List<string> list = new List<string> { "Myself", "People", "Events", "Places" };
+        List<string> arrTypes = new List<string> { "Myself", "People", "Events", "Places" };
         Spinner spType;
         Spinner spPeople;
         LinearLayout h1;
@@ -103,7 +103,7 @@ namespace PhotoMagnet
             txtName.TextSize = 12;
             txtName.LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.WrapContent, LinearLayout.LayoutParams.WrapContent, 1);
             txtName.TextChanged += new EventHandler<Android.Text.TextChangedEventArgs>(txtName_TextChanged);
-            var adapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleSpinnerItem, list);
+            var adapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleSpinnerItem, arrTypes);
             adapter.SetDropDownViewResource(R.Drawable.spinner_item);
             this.spType.Adapter = adapter;
             this.spType.ItemSelected += new EventHandler<AdapterView.ItemSelectedEventArgs>(spType_ItemSelected);
@@ -215,7 +215,7 @@ namespace PhotoMagnet
             t = new Thread(new ThreadStart(() =>
             {
                 Android.OS.Looper.Prepare();
-                Android.OS.Handler mUserLocationHandler = new Android.OS.Handler();
+                Android.OS.Handler progressHandler = new Android.OS.Handler();
 
                 Action act = SaveChanges;
 
@@ -234,7 +234,7 @@ namespace PhotoMagnet
                     try { act.EndInvoke(a); }
                     catch (Exception ex) { done = () => ex.LogIt(); }
                     //the progress is closed on its own thread, which then ends; the screen goes on on the UI thread
-                    mUserLocationHandler.Post(() => { progress.Dismiss(); mUserLocationHandler.Looper.Quit(); RunOnUiThread(done); });
+                    progressHandler.Post(() => { progress.Dismiss(); progressHandler.Looper.Quit(); RunOnUiThread(done); });
                 }, null);
 
                 Android.OS.Looper.Loop();

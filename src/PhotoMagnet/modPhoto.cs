@@ -19,7 +19,7 @@ namespace PhotoMagnet
         #region "ScanPhotos"
 
         private static ProgressDialog progress;
-        private static long pLastDate = 0;
+        private static long lLastDate = 0;
 
 
 
@@ -27,18 +27,18 @@ namespace PhotoMagnet
         private static bool bPhotoReadDone = false;
         public static void ScanAllPhotos(Activity c,long pDate=0)
         {
-            pLastDate = pDate;
+            lLastDate = pDate;
             bPhotoReadDone = false;
-            Thread thb = null;
+            Thread scanThread = null;
 
 
             bool bNewDatabase = false;
-            Android.OS.Handler mUserLocationHandler = null;
-            thb = new Thread(delegate()
+            Android.OS.Handler progressHandler = null;
+            scanThread = new Thread(delegate()
             {
 
                 Android.OS.Looper.Prepare();
-                mUserLocationHandler = new Android.OS.Handler();
+                progressHandler = new Android.OS.Handler();
                 Action act;
                 act = new Action(ScanPhotosInternal);
                 progress = new ProgressDialog(c);
@@ -64,7 +64,7 @@ namespace PhotoMagnet
 
 
 
-            thb.Start();
+            scanThread.Start();
             while (true)
             {
 
@@ -74,8 +74,8 @@ namespace PhotoMagnet
                 Thread.Sleep(400);
 
             }
-            mUserLocationHandler.Post(delegate { progress.Dismiss(); progress.Dispose(); mUserLocationHandler.Looper.Quit(); });
-            thb = null;
+            progressHandler.Post(delegate { progress.Dismiss(); progress.Dispose(); progressHandler.Looper.Quit(); });
+            scanThread = null;
 
         }
 
@@ -88,8 +88,8 @@ namespace PhotoMagnet
             try
             {
 
-                ScanPhotos(MediaStore.Images.Media.ExternalContentUri, pLastDate);
-                ScanPhotos(MediaStore.Images.Media.InternalContentUri, pLastDate);
+                ScanPhotos(MediaStore.Images.Media.ExternalContentUri, lLastDate);
+                ScanPhotos(MediaStore.Images.Media.InternalContentUri, lLastDate);
 
                 PhotoMagnetLib.PhotoDB.ExecuteSQLQuery("update settings set syncDate=" + modExtensions.ToUnixTime(DateTime.UtcNow));
                 modCommon.rowSettings["SyncDate"] = modExtensions.ToUnixTime(DateTime.UtcNow);
@@ -132,8 +132,8 @@ namespace PhotoMagnet
                 query = "date_added>?";
                 selectionArgs = new string[] {pDate.ToString()};
             }
-            string[] tst = new string[] { MediaStore.Images.Media.InterfaceConsts.Id, MediaStore.Images.Media.InterfaceConsts.Data, MediaStore.Images.Media.InterfaceConsts.DateAdded, MediaStore.Images.Media.InterfaceConsts.BucketId, MediaStore.Images.Media.InterfaceConsts.BucketDisplayName };
-            ICursor cursor = Android.App.Application.Context.ContentResolver.Query(pURI, tst,
+            string[] arrColumns = new string[] { MediaStore.Images.Media.InterfaceConsts.Id, MediaStore.Images.Media.InterfaceConsts.Data, MediaStore.Images.Media.InterfaceConsts.DateAdded, MediaStore.Images.Media.InterfaceConsts.BucketId, MediaStore.Images.Media.InterfaceConsts.BucketDisplayName };
+            ICursor cursor = Android.App.Application.Context.ContentResolver.Query(pURI, arrColumns,
                                            query,
                                            selectionArgs, MediaStore.Images.Media.InterfaceConsts.DateAdded);
 
@@ -146,10 +146,10 @@ namespace PhotoMagnet
                 {
 
 
-                    string _images = cursor.GetString(cursor.GetColumnIndex(MediaStore.Images.Media.InterfaceConsts.Data));
+                    string sFile = cursor.GetString(cursor.GetColumnIndex(MediaStore.Images.Media.InterfaceConsts.Data));
 
-                    PhotoMagnetLib.Photo p = PhotoMagnetLib.Photo.ReadPhotoInfo(_images);
-                    p.URL = _images;
+                    PhotoMagnetLib.Photo p = PhotoMagnetLib.Photo.ReadPhotoInfo(sFile);
+                    p.URL = sFile;
                     p.PhotoID = cursor.GetLong(cursor.GetColumnIndex(MediaStore.Images.Media.InterfaceConsts.Id)).ToString();
                     p.DumpInDB(true);
                     p.Dispose();

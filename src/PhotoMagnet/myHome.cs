@@ -169,7 +169,7 @@ namespace PhotoMagnet
         {
             /////CATEGORIES
             ENUM_HOMEMENU key = (ENUM_HOMEMENU)item.ItemId;
-            AlertDialog.Builder bldRename = null;
+            AlertDialog.Builder bldConfirm = null;
             switch (key)
             {
                 case ENUM_HOMEMENU.AddPhotos:
@@ -206,9 +206,9 @@ namespace PhotoMagnet
                     StartActivityForResult(typeof(PhotoDetails), EDIT_PHOTOS);
                     break;
                 case ENUM_HOMEMENU.Wizard:
-                    var Intent = new Intent(Android.App.Application.Context, typeof(Wizard));
-                    Intent.PutExtra("code", "1");
-                    StartActivityForResult(Intent, modCommon.WIZARD_CODE);
+                    var wizardIntent = new Intent(Android.App.Application.Context, typeof(Wizard));
+                    wizardIntent.PutExtra("code", "1");
+                    StartActivityForResult(wizardIntent, modCommon.WIZARD_CODE);
                     break;
                 case ENUM_HOMEMENU.Refresh:
                     RenderScreen();
@@ -218,15 +218,15 @@ namespace PhotoMagnet
                     RenderScreen();
                     break;
                 case ENUM_HOMEMENU.Reset:
-                    bldRename = new AlertDialog.Builder(this);
-                    bldRename.SetTitle("Reset Application");
-                    bldRename.SetIcon(Android.Resource.Drawable.IcDialogAlert);
-                    bldRename.SetMessage("Do you want Clear data and read all photos again?");
-                    bldRename.SetNegativeButton("No", (sender, e) =>
+                    bldConfirm = new AlertDialog.Builder(this);
+                    bldConfirm.SetTitle("Reset Application");
+                    bldConfirm.SetIcon(Android.Resource.Drawable.IcDialogAlert);
+                    bldConfirm.SetMessage("Do you want Clear data and read all photos again?");
+                    bldConfirm.SetNegativeButton("No", (sender, e) =>
                     {
                         return;
                     });
-                    bldRename.SetPositiveButton("Yes", (sender, e) =>
+                    bldConfirm.SetPositiveButton("Yes", (sender, e) =>
                     {
                         PhotoDB.ExecuteSQLQuery("Delete from Photo");
                         PhotoDB.ExecuteSQLQuery("Delete from Tag");
@@ -237,18 +237,18 @@ namespace PhotoMagnet
                         modPhoto.ScanAllPhotos(this, 0);
                         RenderScreen();
                     });
-                    bldRename.Show();
+                    bldConfirm.Show();
                     break;
                 case ENUM_HOMEMENU.Erase:
-                    bldRename = new AlertDialog.Builder(this);
-                    bldRename.SetTitle("Delete Photos OR Just erase information");
-                    bldRename.SetIcon(Android.Resource.Drawable.IcDialogAlert);
-                    bldRename.SetMessage("What you want to do?");
-                    bldRename.SetNegativeButton("Cancel", (sender, e) =>
+                    bldConfirm = new AlertDialog.Builder(this);
+                    bldConfirm.SetTitle("Delete Photos OR Just erase information");
+                    bldConfirm.SetIcon(Android.Resource.Drawable.IcDialogAlert);
+                    bldConfirm.SetMessage("What you want to do?");
+                    bldConfirm.SetNegativeButton("Cancel", (sender, e) =>
                     {
                         return;
                     });
-                    bldRename.SetNeutralButton("Delete Photos", (sender, e) =>
+                    bldConfirm.SetNeutralButton("Delete Photos", (sender, e) =>
                     {
                         int deletedCount = 0;
                         var arrItems = modCommon.PhotoBoxTable.Select("Checked=true");
@@ -276,7 +276,7 @@ namespace PhotoMagnet
                         RenderScreen();
                         modCommon.ShowMessage(deletedCount + " Photos Deleted.");
                     });
-                    bldRename.SetPositiveButton("Erase Information only", (sender, e) =>
+                    bldConfirm.SetPositiveButton("Erase Information only", (sender, e) =>
                     {
                         var arrItems = modCommon.PhotoBoxTable.Select("Checked=true");
                         Photo ThePhoto;
@@ -291,7 +291,7 @@ namespace PhotoMagnet
                         RenderScreen();
                         modCommon.ShowMessage("Information erased.");
                     });
-                    bldRename.Show();
+                    bldConfirm.Show();
                     break;
                 case ENUM_HOMEMENU.Facebook:
                     if (modCommon.IsInternet)
@@ -373,13 +373,13 @@ namespace PhotoMagnet
                     {
                         Thread t = null;
                         // Creating the runnable
-                        Handler mUserLocationHandler = null;
+                        Handler progressHandler = null;
                         t = new Thread(new ThreadStart(() =>
                         {
                             //Puts the process in with the connected Activity
                             Looper.Prepare();
                             // Initializing the handler
-                            mUserLocationHandler = new Handler();
+                            progressHandler = new Handler();
                             Action act = new Action(SaveChanges);
                             progress = new ProgressDialog(pActivity);
                             progress.SetMessage("Wait ..." + System.Environment.NewLine + System.Environment.NewLine + System.Environment.NewLine + "Writing Information...       ");
@@ -393,7 +393,7 @@ namespace PhotoMagnet
                                 try { act.EndInvoke(a); }
                                 catch (Exception ex) { RunOnUiThread(() => ex.LogIt()); }
                                 //the progress is closed on its own thread, which then ends; the screen is drawn again on the UI thread
-                                mUserLocationHandler.Post(() => { progress.Dismiss(); mUserLocationHandler.Looper.Quit(); RunOnUiThread(RenderScreen); });
+                                progressHandler.Post(() => { progress.Dismiss(); progressHandler.Looper.Quit(); RunOnUiThread(RenderScreen); });
                             }, null);
                             // Starting the Looper
                             Looper.Loop();
@@ -495,7 +495,7 @@ namespace PhotoMagnet
 
         void RenderScreen()
         {
-            string W = "";
+            string strWhere = "";
             string sqlTags = "";
 
             if (Filter.Rows.Count == 0)
@@ -510,10 +510,10 @@ namespace PhotoMagnet
                 sqlTags = "Insert INTO Temp Select PhotoID From Tag WHERE TagID IN(0,1,2)  ";
                 foreach (DataRow row in Filter.Rows)
                 {
-                    W += W == "" ? "" : " OR ";
-                    W += "(TagID=" + row["TagID"] + " AND TagValue='" + row["TagValue"].ToString().Replace("'", "''") + "')";
+                    strWhere += strWhere == "" ? "" : " OR ";
+                    strWhere += "(TagID=" + row["TagID"] + " AND TagValue='" + row["TagValue"].ToString().Replace("'", "''") + "')";
                 }
-                sqlTags = sqlTags + " AND (" + W + ") group by PhotoID having count(*)=" + Filter.Rows.Count;
+                sqlTags = sqlTags + " AND (" + strWhere + ") group by PhotoID having count(*)=" + Filter.Rows.Count;
                 PhotoDB.ExecuteSQLQuery(sqlTags);
                 modCommon.PhotoBoxTable = PhotoDB.ExecuteSQL("Select * From Photo WHERE PhotoID IN (Select PhotoID From Temp)", "");
                 MyPhotoAdaptor = new PhotoAdaptor(gvPhotos, false);
@@ -525,7 +525,7 @@ namespace PhotoMagnet
             layout.SetMargins(0, 0, 0, 0);
             LinearLayout.LayoutParams imgLayout = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.WrapContent, LinearLayout.LayoutParams.FillParent);
             pnlAvailable.RemoveAllViews();
-            List<string> List = new List<string>();
+            List<string> arrChips = new List<string>();
             for (int i = 0; i < result.Rows.Count; i++)
             {
                 if (Filter.Select("TagID=" + result.Rows[i]["TagID"] + " AND TagValue='" + result.Rows[i]["TagValue"].ToString().Replace("'", "''") + "'").Length == 0)
@@ -536,7 +536,7 @@ namespace PhotoMagnet
                     lblAvailable.SetCompoundDrawablesWithIntrinsicBounds(modCommon.arrSmallIcons[Convert.ToInt32(result.Rows[i]["TagID"].ToString())], null, null, null);
                     pnlAvailable.AddView(lblAvailable, layout);
                     lblAvailable.Tag = result.Rows[i]["TagID"].ToString();
-                    List.Add(lblAvailable.Text);
+                    arrChips.Add(lblAvailable.Text);
                     lblAvailable.Click += new EventHandler(lblAvailable_Click);
                 }
             }
@@ -562,12 +562,12 @@ namespace PhotoMagnet
 
             pnlSelected.AddView(imgOptions, 0, imgLayout);
 
-            if (List.Count > 4)
+            if (arrChips.Count > 4)
             {
                 AutoCompleteTextView txtSearch = new AutoCompleteTextView(this);
                 txtSearch.SetTextColor(Color.White);
                 txtSearch.TextSize = 12;
-                ArrayAdapter<string> adapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleDropDownItem1Line, List);
+                ArrayAdapter<string> adapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleDropDownItem1Line, arrChips);
                 txtSearch.Adapter = adapter;
                 pnlAvailable.AddView(txtSearch, 0);
                 txtSearch.Threshold = 1;
