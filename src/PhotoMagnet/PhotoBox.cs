@@ -154,7 +154,6 @@ namespace PhotoMagnet
         }
         public override void OnBackPressed()
         {
-            Intent intent = new Intent();
             SetResult(Android.App.Result.Canceled, null);
             Finish();
         }

@@ -159,8 +159,7 @@ namespace PhotoMagnet
             txtPerson.InputType = InputTypes.ClassText | InputTypes.TextVariationPersonName;
             txtPerson.SetTextColor(Color.White);
             txtPerson.Threshold = 1;
-            var arrayAdapter1 = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleDropDownItem1Line, modCommon.GetAutoList(ENUM_Tag.People));
-            txtPerson.Adapter = arrayAdapter1;
+            txtPerson.Adapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleDropDownItem1Line, modCommon.GetAutoList(ENUM_Tag.People));
             pnlAdd.AddView(txtPerson, param);
             TextView imgAdd = new TextView(this);
             imgAdd.Text = "Add";

@@ -38,7 +38,6 @@ namespace PhotoMagnet
 
         Button btnDone;
         ProgressDialog progress;
-        bool bSaveSucess = true;
         bool bPhotosAdded;
         int PHOTO_COUNT = 345;
         bool bSelectionChanged = true;
@@ -208,8 +207,6 @@ namespace PhotoMagnet
                 modCommon.ShowMessage("No photos selected", ToastLength.Long);
                 return;
             }
-
-            bSaveSucess = false;
 
             Thread t = null;
             t = new Thread(new ThreadStart(() =>
@@ -403,9 +400,7 @@ namespace PhotoMagnet
                     break;
             }
             this.btnDone.Visibility = ViewStates.Gone;
-            ArrayAdapter<string> adapter1 = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleDropDownItem1Line, modCommon.GetAutoList(tag));
-
-            txtName.Adapter =adapter1;
+            txtName.Adapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleDropDownItem1Line, modCommon.GetAutoList(tag));
         }
 
         void spType_ItemClick(object sender, AdapterView.ItemClickEventArgs e)

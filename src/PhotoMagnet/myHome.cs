@@ -298,13 +298,11 @@ namespace PhotoMagnet
                     {
                         if (modFacebook.Token == "")
                         {
-                            var Intent2 = new Intent(this, typeof(FBWebViewAuthActivity));
-                            StartActivityForResult(Intent2, FACEBOOK_TOKEN);
+                            StartActivityForResult(new Intent(this, typeof(FBWebViewAuthActivity)), FACEBOOK_TOKEN);
                         }
                         else
                         {
-                            var Intent3 = new Intent(this, typeof(Facebook));
-                            StartActivityForResult(Intent3, FACEBOOK_REFRESH);
+                            StartActivityForResult(new Intent(this, typeof(Facebook)), FACEBOOK_REFRESH);
                         }
                     }
                     else
@@ -359,8 +357,7 @@ namespace PhotoMagnet
                 case FACEBOOK_TOKEN:
                     if (modFacebook.Token != "")
                     {
-                        var Intent = new Intent(this, typeof(Facebook));
-                        StartActivityForResult(Intent, FACEBOOK_REFRESH);
+                        StartActivityForResult(new Intent(this, typeof(Facebook)), FACEBOOK_REFRESH);
                     }
                     break;
                 case PHOTO_COUNT:
