@@ -3,7 +3,7 @@ using Xunit;
 
 namespace PhotoMagnet.Tests
 {
-    // J10 signing in to Facebook and J11 importing its photos, against the Facebook stand-in
+    // Signing in to Facebook and importing its photos, against the Facebook stand-in
     public class FacebookTests
     {
         static Phone Home(FacebookServer pServer, string pWebView = null, string pArgs = "")

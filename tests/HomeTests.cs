@@ -5,7 +5,7 @@ using Xunit;
 
 namespace PhotoMagnet.Tests
 {
-    // J3 browsing the home screen and J4 its menu
+    // Browsing the home screen and its menu
     public class HomeTests
     {
         //eleven tags: the app opens the home screen at once

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace PhotoMagnet.Tests
 {
-    // J5 the viewer, J6 photo details, J7 other apps opening photos, J8 the picker
+    // The viewer, photo details, other apps opening photos, the picker
     public class ViewerTests
     {
         static Phone Home()

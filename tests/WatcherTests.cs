@@ -6,7 +6,7 @@ using Xunit;
 
 namespace PhotoMagnet.Tests
 {
-    // J9 the photo watcher
+    // The photo watcher
     public class WatcherTests
     {
         [Fact]

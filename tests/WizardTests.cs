@@ -5,7 +5,7 @@ using Xunit;
 
 namespace PhotoMagnet.Tests
 {
-    // J1 first start and J2 the wizard
+    // First start and the wizard
     public class WizardTests
     {
         static string[] Tags(Phone pPhone, string pWhere = "1=1")

@@ -167,7 +167,6 @@ namespace PhotoMagnet
 
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            /////CATEGORIES
             ENUM_HOMEMENU key = (ENUM_HOMEMENU)item.ItemId;
             AlertDialog.Builder bldConfirm = null;
             switch (key)
