@@ -24,7 +24,6 @@ using Java.Security;
 using Java.Lang;
 using Java.Math;
 
-using System.Data;
 using PhotoMagnetLib;
 
 namespace PhotoMagnet

@@ -3,7 +3,6 @@ using System.Data;
 
 using Android.Widget;
 using Android.Webkit;
-using Android.Widget;
 using Android.App;
 using Android.Content;
 using Android.Media;
@@ -12,7 +11,6 @@ using Android.Views;
 using Android.Content.PM;
 using Android.OS;
 using Android.Provider;
-using Android.Graphics;
 using Android.Database;
 using Android.Database.Sqlite;
 using Android.Util;
