@@ -31,7 +31,7 @@ namespace PhotoMagnet
 		private TextView lblTag, lblValues;
 		private TextView imgAdd, imgDelete;
 		private GridView gvPhotos;
-		public PhotoAdaptor arrPhotos = new PhotoAdaptor(null, true);
+		public PhotoAdaptor MyPhotoAdaptor = new PhotoAdaptor(null, true);
 
 		protected override void OnCreate (Bundle bundle)
 		{
@@ -65,10 +65,10 @@ namespace PhotoMagnet
 			gvPhotos.SetHorizontalSpacing(1);
 			gvPhotos.SetVerticalSpacing(1);
 
-			arrPhotos = new PhotoAdaptor(gvPhotos, true);
-			gvPhotos.Adapter = arrPhotos;
+			MyPhotoAdaptor = new PhotoAdaptor(gvPhotos, true);
+			gvPhotos.Adapter = MyPhotoAdaptor;
 
-			arrPhotos.NotifyDataSetChanged();
+			MyPhotoAdaptor.NotifyDataSetChanged();
 			gvPhotos.InvalidateViews();
 			((View)gvPhotos.Parent).Invalidate();
 
